@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+
+namespace Hangover.View
+{
+    public class view_Lista : ListView
+    {
+        public view_Lista()
+        {
+          
+        }
+
+    }
+}
