@@ -12,7 +12,6 @@ using Hangover.Popup;
 using Hangover.View;
 using Hangover.Sistema; 
 using Hangover.Converter; 
-using Hangover.LocalStorage;
 using Hangover.Pagine;  
 using System.Threading.Tasks;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Hangover.Model;
-using Hangover.Sistema.Sistema;
+using static Hangover.Sistema.Sistema;
 using Hangover.View;
 using Xamarin.Forms;
 

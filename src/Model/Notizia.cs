@@ -230,7 +230,7 @@ namespace Hangover.Model
         {
             // The path depends on the current user, so the same item goes under each user's own
             // node.
-            return "Notizia/" + App.getCorrente().ID + "/" + this.ID;
+            return "Notizie/" + App.getCorrente().ID + "/" + this.ID;
         }
     }
 }

@@ -1,4 +1,3 @@
-using Hangover.Posizione;
 using Newtonsoft.Json;
 
 namespace Hangover.Model

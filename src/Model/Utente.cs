@@ -55,6 +55,7 @@ namespace Hangover.Model
         public int visitanti { get; set; }
         public string email { get; set; }
         public string password { get; set; }
+        public MediaFile immagine { get; set; }
         public List<string> k_bloccati = new List<string>();
         public List<string> k_amici = new List<string>();
         public List<string> k_preferiti = new List<string>();

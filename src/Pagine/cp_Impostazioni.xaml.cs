@@ -16,7 +16,6 @@ using Hangover.Facebook;
 using Hangover.Factory;
 using Hangover.Model;
 using Hangover.Popup;
-using Hangover.Resx;
 using Hangover.Sistema;
 
 namespace Hangover.Pagine{

@@ -10,7 +10,6 @@ using Hangover.Abstract;
 using Hangover.Model;
 using Hangover.PersistanceStorage;
 using Hangover.Sistema;
-using Hangover.Firebase;
 using System.Linq;
 using Xamarin.Essentials;
 using Plugin.Media.Abstractions;

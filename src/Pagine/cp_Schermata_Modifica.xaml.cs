@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Hangover.Abstract;
 using Hangover.PersistanceStorage;
-using Hangover.Interfaces;
 namespace Hangover.Pagine
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -6,8 +6,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Hangover.View;
-using Hangover.MyAdapter;
-using Hangover.Fragment;
 using Hangover.Popup;
 using ZXing.Common;
 using Hangover.Model;

@@ -8,7 +8,6 @@ using Rg.Plugins.Popup.Extensions;
 using Hangover.View;
 using Hangover.Model;
 using Hangover.Sistema;
-using Hangover.Model.Annuali;
 using Xamarin.Forms;
 using Hangover.PersistanceStorage;
 using System.Collections.Generic;

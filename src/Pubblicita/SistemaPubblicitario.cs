@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using Hangover_Toybox;
 using System.Collections.Generic;
 using Plugin.Settings;
 using Hangover;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Hangover.Model;
-using Hangover.Pubblicita.SistemaPubblicitario;
+using static Hangover.Pubblicita.SistemaPubblicitario;
 
 namespace Hangover.Ricerca
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using Hangover.Shared.Models;
-using Hangover.Shared.Classi;
 
 namespace Hangover.View
 {

@@ -1,5 +1,4 @@
 using FFImageLoading.Forms;
-using Hangover.Shared.Models;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.Forms;
 using static Hangover.App;

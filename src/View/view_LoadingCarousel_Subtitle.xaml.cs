@@ -13,7 +13,6 @@ using FFImageLoading.Forms;
 
 namespace Hangover.View
 {
-    [Xamarin.Forms.Xaml.XamlFilePath("View/view_LoadingCarousel_Subtitle.xaml")]
     public partial class view_LoadingCarousel_Subtitle : view_LoadingCarousel
     {
         public view_LoadingCarousel_Subtitle()

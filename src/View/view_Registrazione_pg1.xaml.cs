@@ -9,7 +9,7 @@
  */
 using Hangover.Model;
 using Hangover.Abstract;
-using Hangover.Pagine.cp_Registrazione;
+using static Hangover.Pagine.cp_Registrazione;
 using SegmentedControl.FormsPlugin.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -13,12 +13,11 @@ using Hangover.Model;
 using Hangover.Converter;
 using Hangover.Sistema;
 using System.Threading.Tasks;
-using Hangover.Pagine.cp_Registrazione;
+using static Hangover.Pagine.cp_Registrazione;
 
 namespace Hangover.View
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("View/view_Registrazione_pg2.xaml")]
     public partial class view_Registrazione_pg2 : paginaRegistrazione 
     {
         /// <summary>

@@ -8,13 +8,12 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Hangover.Model;
 using Hangover.Pagine;
-using Hangover.Pagine.cp_Registrazione;
+using static Hangover.Pagine.cp_Registrazione;
 using Rg.Plugins.Popup.Extensions;
 
 namespace Hangover.View
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("View/view_Registrazione_pg3.xaml")]
     public partial class view_Registrazione_pg3 : paginaRegistrazione
     {
         Utente in_costruzione;

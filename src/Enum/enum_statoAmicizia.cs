@@ -1,0 +1,10 @@
+namespace Hangover.Enum
+{
+    public enum enum_statoAmicizia
+    {
+        nessuna,
+        inviata,
+        ricevuta,
+        accettata
+    }
+}

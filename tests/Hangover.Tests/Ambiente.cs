@@ -1,0 +1,56 @@
+// Test helpers: the stand-in server started once in process, and a new phone (device folder) per test.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using Host;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Hangover.Tests
+{
+	static class Ambiente
+	{
+		static WebApplication server;
+
+		public static async Task AvviaServer()
+		{
+			if (server != null)
+				return;
+			server = Backend.Server.Crea(new[] { "--urls", "http://127.0.0.1:0" }, Path.GetTempFileName());
+			await server.StartAsync();
+			PersistanceStorage.PersistanceStorage.URL = server.Urls.First() + "/";
+		}
+
+		// A new phone: empty device folder (not the first launch unless asked), position as given,
+		// and the login page's one-per-process auto login armed again, as in a new process.
+		public static async Task<Telefono> Avvia(string posizione = "41.9,12.5", bool primoAvvio = false, string email = null, string password = null)
+		{
+			await AvviaServer();
+			string cartella = Directory.CreateTempSubdirectory("hangover-test").FullName;
+			Environment.SetEnvironmentVariable("HANGOVER_DEVICE", cartella);
+			Environment.SetEnvironmentVariable("HANGOVER_POSITION", posizione);
+			if (!primoAvvio)
+				File.WriteAllText(Path.Combine(cartella, "versiontracking"), "1.0.0.0\n");
+			if (email != null)
+				Sistema.Memoria.Instance.setCredenziali(email, password);
+			typeof(Pagine.cp_LoginPage).GetField("prima", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+			var telefono = new Telefono();
+			await telefono.Avvia();
+			return telefono;
+		}
+
+		public static async Task<Telefono> Accedi(string email = "mario.rossi@example.com", string password = "hangover1", string posizione = "41.9,12.5")
+		{
+			var telefono = await Avvia(posizione);
+			await telefono.Tocca("<Accedi>");
+			await telefono.Tocca("Email", email);
+			await telefono.Tocca("Password", password);
+			await telefono.Tocca("<Login>");
+			return telefono;
+		}
+	}
+}
