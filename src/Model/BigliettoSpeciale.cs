@@ -98,12 +98,11 @@ namespace Hangover.Model
         }
 
         /// <summary>
-        /// Compares seats left with the count of buyers and bookers held in memory, so this is
-        /// separate from rimasti, which reads numero alone.
+        /// Sold out when no seats are left; numero already counts the buyers and bookers.
         /// </summary>
         public bool isSoldOut()
         {
-            return numero == acquirenti.Count + prenotanti.Count;
+            return numero <= 0;
         }
 
         public string descrizione

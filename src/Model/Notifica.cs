@@ -25,7 +25,7 @@ namespace Hangover.Model
         public async Task mostraContenutoNotifica()
         {
             // With no attached object, nothing is opened, and that includes "messaggio".
-            INavigation navigazione = Application.Current.MainPage.Navigation;
+            INavigation navigazione = App.menu.CurrentPage.Navigation;
             if (obj_associato == null)
             {
                 switch (this.tipo)

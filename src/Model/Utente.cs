@@ -1447,6 +1447,7 @@ namespace Hangover.Model
 
             evento.aggiungiUtenteLista(this);
             biglietti.Add(nuovoPrezzo);
+            App.menu.mostraAvvisoBiglietto();
             return caricaWrapper;
         }
 

@@ -307,7 +307,7 @@ namespace Hangover.Pagine
                     frame_slider.IsVisible = true;
                     frame_today.IsVisible = true;
 
-                    refreshElementiLista(filtraEventiDistanti(frame_slider.getMaximumDistance, button_filter_oggi.isON));
+                    refreshElementiLista(filtraEventiDistanti((float)frame_slider.FindByName<Slider>("slider_distanza").Value, button_filter_oggi.isON));
 
 
                     break;
@@ -366,8 +366,7 @@ namespace Hangover.Pagine
 
                 if (button_filter_oggi.isON)
                 {
-                    // The "today" filter is combined with the slider's current value rather than
-                    // the saved maximum distance.
+                    // The "today" filter is combined with the slider's current value.
                     filtro_eventi_distanti = (eventiRange.Where(evento => evento.distanza <= slider_distanza.Value &&
                                                                 evento.isOggi(oggi))).ToList();
 

@@ -145,8 +145,9 @@ namespace Hangover.Pagine{
 			await gestisciCambiamentoImmagineProfilo(dove);
 
 			// The photo is reloaded from the current user after every choice, including back, so
-			// it picks up a changed Facebook image as well as an uploaded one.
-			profile_pic.Source = App.getCorrente().url_immagine;
+			// it picks up a changed Facebook image as well as an uploaded one; the page's copy takes
+			// it too, so a later save of a field does not put the old photo back.
+			profile_pic.Source = user.url_immagine = App.getCorrente().url_immagine;
 
 		}
 
@@ -219,8 +220,8 @@ namespace Hangover.Pagine{
 					return;
 				}
 
-				await App.getCorrente().aggiornaUtenteAsync(App.getCorrente());
 				App.getCorrente().url_immagine = foto.userImmage;
+				await App.getCorrente().aggiornaUtenteAsync(App.getCorrente());
 
 				await App.dismissLoandingIndicator();
 
@@ -271,6 +272,7 @@ namespace Hangover.Pagine{
 
 			//Mettiamo a null l'utente corrente
 			App.setCorrente(null);
+			Memoria.Instance.setCredenziali(null, null);
 
 			//Creiamo la pagina di view
 			NavigationPage pagina_view = new NavigationPage(new cp_LoginPage()) {

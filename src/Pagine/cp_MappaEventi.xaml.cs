@@ -85,6 +85,7 @@ namespace Hangover.Pagine
 				return;
 			}
 			creaCarouselEventi(eventi);
+			mappa.aggiornaMappa(eventi.ConvertAll(evento => evento.getPin()));
 		}
 		/// <summary>
 		/// Mostra l'area relativa dell'evento passato
@@ -93,7 +94,7 @@ namespace Hangover.Pagine
 		public void mostraEventoCarousel(Evento evento)
 		{
 			//Trova la posizione dell'evento nella lista.
-			int position = eventi.IndexOf(evento);
+			int position = (carousel_eventi.ItemsSource as List<Evento>).IndexOf(evento);
 			//Se non è -1.
 			if (position != -1)
 			{

@@ -40,7 +40,7 @@ namespace Hangover.Pagine
             TapGestureRecognizer tap = new TapGestureRecognizer();
             tap.Tapped += async (s, e) =>
             {
-                await App.mainPage.Navigation.PushAsync(new cp_AnteprimaFoto(user.url_immagine));
+                await Navigation.PushAsync(new cp_AnteprimaFoto(user.url_immagine));
             };
             immagineProfilo.GestureRecognizers.Add(tap);
             //nome

@@ -431,9 +431,8 @@ namespace Hangover.Pagine
                 return;
             }
 
+            App.getCorrente().url_immagine = wrapper.userImmage;
             await App.getCorrente().aggiornaUtenteAsync(App.getCorrente());
-            // qua wrapper.message ha il link della foto profilo
-            App.getCorrente().url_immagine = wrapper.message;
 
             await App.dismissLoandingIndicator();
         }

@@ -32,20 +32,23 @@ namespace Hangover.Pagine
         //Funzione che salva le modifiche intrdotte dall'utente
         private async void salvaModificheUser()
         {
-            await App.mostraIndicatoreCaricamento();
-            // Each missing field shows an error, but saving still goes ahead afterwards.
+            // A missing field shows its error and nothing is saved.
             if(string.IsNullOrEmpty(user.Nome)||string.IsNullOrWhiteSpace(user.Nome))
             {
                 await App.mostraErrore(AppResources.error_no_name);
+                return;
             }
             if (string.IsNullOrEmpty(user.Cognome) || string.IsNullOrWhiteSpace(user.Cognome))
             {
                 await App.mostraErrore(AppResources.error_no_surname);
+                return;
             }
             if (string.IsNullOrEmpty(user.Cellulare) || string.IsNullOrWhiteSpace(user.Cellulare))
             {
                 await App.mostraErrore(AppResources.error_no_cellphone);
+                return;
             }
+            await App.mostraIndicatoreCaricamento();
             // The changes are saved and the page closes whether or not the save succeeded; a
             // failure only shows its message.
             var result = await App.getCorrente().aggiornaUtenteAsync(user);

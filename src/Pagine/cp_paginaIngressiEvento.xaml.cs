@@ -252,9 +252,8 @@ namespace Hangover.Pagine
                         BigliettoSpeciale biglietto = ingresso as BigliettoSpeciale;
                         title = AppResources.lbl_special_ticket;
                         description = biglietto.descrizione;
-                        // Bookings and purchases both use up the same stock, for example 20 - 12 -
-                        // 5 = 3 left.
-                        rimasti = biglietto.numero - biglietto.acquirenti.Count - biglietto.prenotanti.Count;
+                        // numero already holds the seats left after bookings and purchases.
+                        rimasti = biglietto.numero;
                         price = biglietto.prezzo;
                         break;
                     default:

@@ -40,7 +40,7 @@ namespace Hangover.PersistanceStorage
             }
         }
 
-        public static string URLREST => URL + "rest/";
+        public static string URLREST => URL + "rest";
 
         public static Task<string> FirebaseToken { get; set; }
 
@@ -362,7 +362,7 @@ namespace Hangover.PersistanceStorage
         {
             try
             {
-                HttpResponseMessage risposta = await http.GetAsync(URLREST + "getData");
+                HttpResponseMessage risposta = await http.GetAsync(URLREST + "/getData");
                 risposta.EnsureSuccessStatusCode();
                 return JsonConvert.DeserializeObject<dataWrapper>(await risposta.Content.ReadAsStringAsync());
             }

@@ -20,6 +20,7 @@ namespace Hangover.Popup
             InitializeComponent();
             stackPagina.Children.Insert(1, pickerPosizione = new view_mappamondo());
             pickerPosizione.setSoloItalia();
+            pickerPosizione.entrySelected += cittaSelezionata;
         }
         private void cittaSelezionata(Object sender, EventArgs e)
         {

@@ -35,6 +35,7 @@ namespace Hangover.View
                 Pins.Clear();
                 foreach (view_PinHangover pin in datasource)
                 {
+                    pin.MarkerClicked += (sender, e) => gestisciSelezionePin(pin.padre);
                     Pins.Add((Pin)pin);
                 }
             }

@@ -28,6 +28,9 @@ namespace Hangover.View
         {
             this.in_costruzione = input;
             InitializeComponent();
+            // view_citta starts from the default city, before cittaSelezionata is subscribed.
+            this.in_costruzione.Regione = Mappamondo.Mappamondo.Instance.default_region.nome;
+            this.in_costruzione.Citta = Mappamondo.Mappamondo.Instance.default_provincia.nome;
             if (view_Registrazione_pg3.termini_accettati == true)
             {
                 btn_termini.Image = "Tick.png";

@@ -31,6 +31,7 @@ namespace Hangover.View
                 await App.getCorrente().getPosizioneAsync();
                 if (App.getCorrente().posizione == null) {
                     view_carosello.mostraAvvisoCarouselVuota();
+                    return;
                 }
             }
 

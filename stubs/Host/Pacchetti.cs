@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Hangover.View;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
@@ -25,13 +24,7 @@ namespace Host
 				case Map m:
 					Riga(livello, "mappa" + (m.VisibleRegion == null ? "" : " centro " + m.VisibleRegion.Center.Latitude.ToString("0.####") + ", " + m.VisibleRegion.Center.Longitude.ToString("0.####")), tocco);
 					foreach (var pin in m.Pins.ToList())
-						Riga(livello + 1, "pin " + pin.Label + (string.IsNullOrEmpty(pin.Address) ? "" : " - " + pin.Address), _ =>
-						{
-							pin.SendMarkerClick();
-							// What the app's map renderer on the phone does with a tapped pin.
-							if (m is map_mappaPersonalizzata mappa && pin is view_PinHangover hangover)
-								mappa.gestisciSelezionePin(hangover.padre);
-						});
+						Riga(livello + 1, "pin " + pin.Label + (string.IsNullOrEmpty(pin.Address) ? "" : " - " + pin.Address), _ => pin.SendMarkerClick());
 					return true;
 				case ZXingBarcodeImageView qr:
 					Riga(livello, "codice " + qr.BarcodeFormat + " \"" + qr.BarcodeValue + "\"" + (qr.Matrice == null ? "" : " " + qr.Matrice.Width + "x" + qr.Matrice.Height), tocco);

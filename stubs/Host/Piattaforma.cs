@@ -123,7 +123,7 @@ namespace Host
 
 		public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => http.GetStreamAsync(uri, cancellationToken);
 
-		public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
+		public IIsolatedStorageFile GetUserStoreForApplication() => new Archivio();
 
 		public void OpenUriAction(Uri uri) => telefono.Apri(uri.ToString());
 
@@ -186,5 +186,25 @@ namespace Host
 	public class RisorseDiSistema : ISystemResourcesProvider
 	{
 		public IResourceDictionary GetSystemResources() => new ResourceDictionary();
+	}
+
+	// The app's own storage, where Xamarin.Forms caches the images it loads from a URL.
+	class Archivio : IIsolatedStorageFile
+	{
+		readonly string radice = Directory.CreateTempSubdirectory("hangover-archivio").FullName;
+
+		string Percorso(string path) => Path.Combine(radice, path);
+
+		public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Percorso(path)));
+
+		public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Percorso(path)));
+
+		public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Percorso(path)));
+
+		public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTime(Percorso(path))));
+
+		public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.None);
+
+		public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new FileStream(Percorso(path), mode, access, share));
 	}
 }

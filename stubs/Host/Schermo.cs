@@ -160,6 +160,9 @@ namespace Host
 					if (a.IsRunning)
 						Riga(livello, "(caricamento...)");
 					break;
+				case ProgressBar b:
+					Riga(livello, "avanzamento " + (b.Progress * 100).ToString("0", CultureInfo.InvariantCulture) + "%");
+					break;
 				case Image i:
 					Riga(livello, "immagine " + Sorgente(i.Source), tocco);
 					break;

@@ -55,19 +55,21 @@ namespace Plugin.FacebookClient
             public string id;
         }
 
-        // Answers the profile (it holds every field the app asks for) and opens the session.
-        public Task<FacebookResponse<string>> RequestUserDataAsync(string[] fields, string[] permissions, FacebookPermissionType permissionType = FacebookPermissionType.Read)
+        // Answers the profile (it holds every field the app asks for) and opens the session; as the
+        // Facebook dialog does, it answers after the caller has gone on.
+        public async Task<FacebookResponse<string>> RequestUserDataAsync(string[] fields, string[] permissions, FacebookPermissionType permissionType = FacebookPermissionType.Read)
         {
+            await Task.Yield();
             string profilo = Environment.GetEnvironmentVariable("HANGOVER_FACEBOOK");
             if (string.IsNullOrEmpty(profilo))
-                return Task.FromResult(new FacebookResponse<string> { Status = FacebookActionStatus.Canceled });
+                return new FacebookResponse<string> { Status = FacebookActionStatus.Canceled };
 
             var utente = (Profilo)new DataContractJsonSerializer(typeof(Profilo)).ReadObject(new MemoryStream(Encoding.UTF8.GetBytes(profilo)));
             ActiveUserId = utente.id;
             ActiveToken = "fb-" + ActiveUserId;
             // Facebook's long-lived user tokens last 60 days.
             TokenExpirationDate = DateTime.Now.AddDays(60);
-            return Task.FromResult(new FacebookResponse<string> { Status = FacebookActionStatus.Completed, Data = profilo });
+            return new FacebookResponse<string> { Status = FacebookActionStatus.Completed, Data = profilo };
         }
 
         public void Logout()

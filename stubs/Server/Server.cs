@@ -22,6 +22,21 @@ namespace Hangover.Backend
             app.WaitForShutdown();
         }
 
+        // seed.json was written on this day: its dates (ms, later than 2023, so not the birth dates)
+        // move by the days passed since, so that the seeded events stay ahead of today.
+        static readonly DateTime GIORNOSEED = new DateTime(2026, 12, 18);
+
+        static void Attualizza(JsonNode nodo, long spostamento)
+        {
+            foreach (var figlio in (nodo as JsonObject)?.ToList() ?? new List<KeyValuePair<string, JsonNode>>())
+            {
+                if (figlio.Value is JsonValue valore && valore.TryGetValue(out long data) && data > 1700000000000)
+                    nodo[figlio.Key] = data + spostamento;
+                else
+                    Attualizza(figlio.Value, spostamento);
+            }
+        }
+
         /// <summary>
         /// Builds the server: seed.json (next to the program) loaded into memory, saved after every change
         /// to fileDati (default data.json in the content root), or to the --dati file.
@@ -34,16 +49,13 @@ namespace Hangover.Backend
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             string dati = builder.Configuration["dati"];
             string sorgente = dati != null && File.Exists(dati) ? dati : Path.Combine(AppContext.BaseDirectory, "seed.json");
-            var albero = new Albero(JsonNode.Parse(File.ReadAllText(sorgente)), dati ?? fileDati ?? Path.Combine(builder.Environment.ContentRootPath, "data.json"));
+            JsonNode radice = JsonNode.Parse(File.ReadAllText(sorgente));
+            if (sorgente != dati)
+                Attualizza(radice, (long)(DateTime.UtcNow.Date - GIORNOSEED).TotalMilliseconds);
+            var albero = new Albero(radice, dati ?? fileDati ?? Path.Combine(builder.Environment.ContentRootPath, "data.json"));
             var accessi = new Accessi(albero);
             var app = builder.Build();
 
-            // URLREST ends with '/' and Pagamento appends "/postPagamentoBiglietto"
-            app.Use((context, next) =>
-            {
-                context.Request.Path = context.Request.Path.Value.Replace("//", "/");
-                return next();
-            });
             app.UseRouting();
 
             app.MapPost("/auth/{azione}", async (HttpContext context, string azione) =>

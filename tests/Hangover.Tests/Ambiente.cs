@@ -26,7 +26,7 @@ namespace Hangover.Tests
 		}
 
 		// A new phone: empty device folder (not the first launch unless asked), position as given,
-		// and the login page's one-per-process auto login armed again, as in a new process.
+		// no Facebook session, and the login page's one-per-process auto login armed again, as in a new process.
 		public static async Task<Telefono> Avvia(string posizione = "41.9,12.5", bool primoAvvio = false, string email = null, string password = null)
 		{
 			await AvviaServer();
@@ -37,6 +37,7 @@ namespace Hangover.Tests
 				File.WriteAllText(Path.Combine(cartella, "versiontracking"), "1.0.0.0\n");
 			if (email != null)
 				Sistema.Memoria.Instance.setCredenziali(email, password);
+			Facebook.Facebook.Instance.fb_token = null;
 			typeof(Pagine.cp_LoginPage).GetField("prima", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
 			var telefono = new Telefono();
 			await telefono.Avvia();

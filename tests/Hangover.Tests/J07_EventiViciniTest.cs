@@ -1,0 +1,55 @@
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Hangover.Tests
+{
+	public class J07_EventiViciniTest
+	{
+		[Fact]
+		public async Task Segmenti_Cursore_Oggi_PosizioneScelta()
+		{
+			using (var telefono = await Ambiente.Accedi())
+			{
+				// Rome: five events within 100 km, an ad row after the fourth.
+				string schermo = telefono.Schermo();
+				Assert.Contains("Notte Latina ai Castelli", schermo);
+				Assert.Matches(@"riga 5\s*\n\s*\[\d+\] riga 6", schermo);
+
+				// 10 km leaves out the Frascati venue, also after going through the other segments.
+				await telefono.Tocca("cursore", "10");
+				Assert.DoesNotContain("Villa dei Castelli", telefono.Schermo());
+				await telefono.Tocca("segmenti", "2");
+				schermo = telefono.Schermo();
+				Assert.Contains("Capodanno in Terrazza", schermo);
+				Assert.DoesNotContain("Villa dei Castelli", schermo);
+				await telefono.Tocca("segmenti", "3");
+				Assert.Contains("Rock in Villa", telefono.Schermo());
+				await telefono.Tocca("segmenti", "1");
+				schermo = telefono.Schermo();
+				Assert.Contains("Techno di Natale", schermo);
+				Assert.DoesNotContain("Villa dei Castelli", schermo);
+			}
+
+			// No position: the city chosen in the popup is where the events are looked for.
+			using (var telefono = await Ambiente.Accedi(posizione: null))
+			{
+				Assert.Contains("== p_PopupPosizione ==", telefono.Schermo());
+				await telefono.Tocca("Regione", "Lomb");
+				await telefono.Tocca("Lombardia");
+				await telefono.Tocca("Seleziona la città", "Mil");
+				await telefono.Tocca("Milano");
+				await telefono.Tocca("<Seleziona>");
+				string schermo = telefono.Schermo();
+				Assert.Contains("Jazz al Magazzino", schermo);
+				Assert.DoesNotContain("Techno di Natale", schermo);
+
+				await telefono.Tocca("<Oggi>");
+				await telefono.Esegui("r");
+				schermo = telefono.Schermo();
+				Assert.Contains("Navigli House Session", schermo);
+				Assert.DoesNotContain("Jazz al Magazzino", schermo);
+			}
+		}
+	}
+}

@@ -1,0 +1,26 @@
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Hangover.Tests
+{
+	// J24: a notification arrives while the menu is open; p_Notifica shows it and a tap opens its
+	// page above the menu.
+	public class J24_NotificaTest
+	{
+		[Fact]
+		public async Task J24_NotificaDiUnEvento_TapApreLaPaginaDellEvento()
+		{
+			using var telefono = await Ambiente.Accedi();
+			await telefono.Esegui("n evento evTechnoNatale Festa stasera | Ti aspettiamo in pista");
+			string schermo = telefono.Schermo();
+			Assert.Contains("== p_Notifica", schermo);
+			Assert.Contains("Ti aspettiamo in pista", schermo);
+
+			await telefono.Tocca("Festa stasera");
+			schermo = telefono.Schermo();
+			Assert.DoesNotContain("p_Notifica", schermo);
+			Assert.Contains("== cp_PaginaEvento: Techno di Natale", schermo);
+			Assert.Empty(telefono.Errori);
+		}
+	}
+}
