@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -64,6 +65,8 @@ namespace Host
 		{
 			SulTelefono(() =>
 			{
+				// The phone is set to Italian.
+				CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("it-IT");
 				Device.PlatformServices = new Servizi(this);
 				Device.Info = new InfoSchermo();
 				Device.SetIdiom(TargetIdiom.Phone);

@@ -10,10 +10,12 @@ namespace Hangover.Tests
 	// The data layer against the stand-in server, through the app's own login and model.
 	public class DatiTest
 	{
+		// J2: the e-mail login opens the menu for the seeded user, read back with his relations.
 		[Fact]
 		public async Task Login_UtenteSeminatoConBigliettiEPreferiti_EventiViciniNellaScheda()
 		{
 			using var telefono = await Ambiente.Accedi();
+			Assert.Contains("== TabbedMenu", telefono.Schermo());
 			Utente mario = telefono.SulTelefono(() => App.getCorrente());
 			Assert.Equal("uidMarioRossi", mario.ID);
 			Assert.Equal("Mario", mario.Nome);

@@ -20,14 +20,6 @@ namespace Hangover.Tests
 		}
 
 		[Fact]
-		public async Task J02_LoginConEmail_ApreIlMenuDellUtente()
-		{
-			using var telefono = await Ambiente.Accedi("giulia.bianchi@example.com", "hangover2");
-			Assert.Contains("== TabbedMenu", telefono.Schermo());
-			Assert.Equal("uidGiuliaBianchi", telefono.SulTelefono(() => App.getCorrente().ID));
-		}
-
-		[Fact]
 		public async Task J02_PasswordErrata_EmailSconosciuta_CampoVuoto_MostranoLErrore()
 		{
 			using var telefono = await Ambiente.Avvia();
