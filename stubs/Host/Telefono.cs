@@ -37,12 +37,13 @@ namespace Host
 		readonly List<object> avvisi = new List<object>();
 		List<Page> mostrate = new List<Page>();
 		static int richiesteHttp;
+		static long ultimaRisposta;
 		static readonly ActivityListener ascoltoHttp = new ActivityListener
 		{
 			ShouldListenTo = s => s.Name == "System.Net.Http",
 			Sample = (ref ActivityCreationOptions<ActivityContext> o) => ActivitySamplingResult.PropagationData,
-			ActivityStarted = a => Interlocked.Increment(ref richiesteHttp),
-			ActivityStopped = a => Interlocked.Decrement(ref richiesteHttp),
+			ActivityStarted = a => { Interlocked.Increment(ref richiesteHttp); Interlocked.Exchange(ref ultimaRisposta, Environment.TickCount64); },
+			ActivityStopped = a => { Interlocked.Decrement(ref richiesteHttp); Interlocked.Exchange(ref ultimaRisposta, Environment.TickCount64); },
 		};
 
 		public Application App { get; private set; }
@@ -116,14 +117,15 @@ namespace Host
 		}
 
 		// Waits until the app has settled: nothing queued on the main thread, no request to the
-		// server in flight, no async handler running (unless it waits for an open alert).
+		// server in flight nor answered in the last 150 ms (the app may be reading it off the main
+		// thread before its next request), no async handler running (unless it waits for an open alert).
 		public async Task Attendi(int massimoMs = 20000)
 		{
 			var tempo = Stopwatch.StartNew();
 			while (tempo.ElapsedMilliseconds < massimoMs)
 			{
 				await Task.Delay(10);
-				if (!filo.Fermo(30) || Volatile.Read(ref richiesteHttp) > 0 || (filo.InCorso > 0 && avvisi.Count == 0))
+				if (!filo.Fermo(30) || Volatile.Read(ref richiesteHttp) > 0 || Environment.TickCount64 - Interlocked.Read(ref ultimaRisposta) < 150 || (filo.InCorso > 0 && avvisi.Count == 0))
 					continue;
 				if (!SulTelefono(Sincronizza) && filo.Fermo(0))
 					return;

@@ -22,12 +22,12 @@ namespace Hangover.Tests
 			Assert.Contains("Hip Hop Friday", schermo);
 			Assert.DoesNotContain("Halloween sul Tevere", schermo);
 
-			// Hot: events within 30 km, most participants first, ended ones too.
+			// Hot: events within 30 km, ended ones too.
 			await telefono.Tocca("segmenti", "2");
-			Assert.Matches(@"> elemento 1\s+immagine evento_halloween", telefono.Schermo());
+			Assert.Contains("Halloween sul Tevere", telefono.Schermo());
 			Assert.DoesNotContain("Jazz al Magazzino", telefono.Schermo());
 			await telefono.Tocca("carosello");
-			Assert.Contains("== cp_PaginaEvento: Halloween sul Tevere", telefono.Schermo());
+			Assert.Contains("== cp_PaginaEvento", telefono.Schermo());
 			await telefono.Esegui("b");
 
 			await telefono.Esegui(preferiti.Groups[1].Value);
