@@ -166,6 +166,10 @@ namespace Host
 				case Image i:
 					Riga(livello, "immagine " + Sorgente(i.Source), tocco);
 					break;
+				case Hangover.View.view_pubblicitaria p:
+					// the phone's ad banner (no ad service here)
+					Riga(livello, "pubblicità " + p.Size);
+					break;
 				case ListView l:
 					Lista(l, livello);
 					break;

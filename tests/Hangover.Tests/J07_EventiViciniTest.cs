@@ -14,7 +14,7 @@ namespace Hangover.Tests
 				// Rome: five events within 100 km, an ad row after the fourth.
 				string schermo = telefono.Schermo();
 				Assert.Contains("Notte Latina ai Castelli", schermo);
-				Assert.Matches(@"riga 5\s*\n\s*\[\d+\] riga 6", schermo);
+				Assert.Matches(@"riga 5\s+pubblicità", schermo);
 
 				// 10 km leaves out the Frascati venue, also after going through the other segments.
 				await telefono.Tocca("cursore", "10");
