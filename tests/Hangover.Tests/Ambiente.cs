@@ -1,5 +1,6 @@
 // Test helpers: the stand-in server started once in process, and a new phone (device folder) per test.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -43,6 +44,10 @@ namespace Hangover.Tests
 			await telefono.Avvia();
 			return telefono;
 		}
+
+		// The user as stored on the server, read through the app's data layer.
+		public static async Task<Model.Utente> Leggi(Telefono telefono, string uid) =>
+			(await telefono.SulTelefono(() => PersistanceStorage.PersistanceStorage.Instance.getUtentiFromIdAsync(new List<string> { uid }))).getUtenti()[0];
 
 		public static async Task<Telefono> Accedi(string email = "mario.rossi@example.com", string password = "hangover1", string posizione = "41.9,12.5")
 		{

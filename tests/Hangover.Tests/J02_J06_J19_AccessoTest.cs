@@ -121,8 +121,7 @@ namespace Hangover.Tests
 
 		static async Task<Model.Utente> Salvato(Telefono telefono)
 		{
-			string uid = telefono.SulTelefono(() => App.getCorrente().ID);
-			return (await telefono.SulTelefono(() => Instance.getUtentiFromIdAsync(new List<string> { uid }))).getDizionarioUtenti()[uid];
+			return await Ambiente.Leggi(telefono, telefono.SulTelefono(() => App.getCorrente().ID));
 		}
 
 		[Fact]

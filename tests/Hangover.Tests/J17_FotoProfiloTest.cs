@@ -12,8 +12,7 @@ namespace Hangover.Tests
 {
 	public class J17_FotoProfiloTest
 	{
-		static async Task<string> Immagine(Telefono telefono, string uid) =>
-			(await telefono.SulTelefono(() => Instance.getUtentiFromIdAsync(new List<string> { uid }))).getUtenti()[0].url_immagine;
+		static async Task<string> Immagine(Telefono telefono, string uid) => (await Ambiente.Leggi(telefono, uid)).url_immagine;
 
 		static async Task<Telefono> AccediConFacebook()
 		{

@@ -13,9 +13,6 @@ namespace Hangover.Tests
 {
 	public class J18_ImpostazioniTest
 	{
-		static async Task<Utente> Leggi(Telefono telefono, string uid) =>
-			(await telefono.SulTelefono(() => Instance.getUtentiFromIdAsync(new List<string> { uid }))).getUtenti()[0];
-
 		static async Task Modifica(Telefono telefono, string riga, string campo, string valore)
 		{
 			await telefono.Tocca(riga);
@@ -40,14 +37,14 @@ namespace Hangover.Tests
 			await telefono.Tocca("Immagine profilo");
 			await telefono.Esegui("Galleria");
 			Environment.SetEnvironmentVariable("HANGOVER_PHOTO", null);
-			string url = (await Leggi(telefono, uid)).url_immagine;
+			string url = (await Ambiente.Leggi(telefono, uid)).url_immagine;
 			Assert.False(string.IsNullOrEmpty(url));
 
 			await Modifica(telefono, "Cellulare", "Cellulare", "3470001122");
 			await Modifica(telefono, "Nome", "Nome", "");
 			Assert.Contains("Inserisci il nome", telefono.Schermo());
 			await telefono.Esegui("ok");
-			Assert.Equal("Prova", (await Leggi(telefono, uid)).Nome);
+			Assert.Equal("Prova", (await Ambiente.Leggi(telefono, uid)).Nome);
 			await telefono.Tocca("Nome", "Carla");
 			await telefono.Tocca("barra <Salva>");
 			await telefono.Tocca("Città");
@@ -56,12 +53,12 @@ namespace Hangover.Tests
 			await telefono.Tocca("Seleziona la città", "Tor");
 			await telefono.Tocca("Torino");
 			await telefono.Tocca("barra <Salva>");
-			var utente = await Leggi(telefono, uid);
+			var utente = await Ambiente.Leggi(telefono, uid);
 			Assert.Equal(("Carla", "Torino", "Piemonte", "3470001122", url), (utente.Nome, utente.Citta, utente.Regione, utente.Cellulare, utente.url_immagine));
 
 			await telefono.Tocca("Modalità privacy");
 			await telefono.Esegui("Attiva");
-			Assert.True((await Leggi(telefono, uid)).Privacy);
+			Assert.True((await Ambiente.Leggi(telefono, uid)).Privacy);
 			Assert.Matches(@"Modalità privacy\s+Sì", telefono.Schermo());
 
 			await telefono.Tocca("Termini e condizioni");

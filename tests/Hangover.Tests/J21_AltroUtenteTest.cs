@@ -12,9 +12,6 @@ namespace Hangover.Tests
 	// request sent by Giulia and accepted by Mario.
 	public class J21_AltroUtenteTest
 	{
-		static async Task<Utente> Leggi(Telefono telefono, string uid) =>
-			(await telefono.SulTelefono(() => Instance.getUtentiFromIdAsync(new List<string> { uid }))).getUtenti()[0];
-
 		[Fact]
 		public async Task J21_RichiestaDaGiulia_MarioAccetta_BloccoESblocco_Anteprima()
 		{
@@ -30,14 +27,14 @@ namespace Hangover.Tests
 
 				await giulia.Tocca("<Blocca>");
 				Assert.Contains("Hai bloccato questo utente.", giulia.Schermo());
-				Assert.Contains("uidMarioRossi", (await Leggi(giulia, "uidGiuliaBianchi")).k_bloccati);
+				Assert.Contains("uidMarioRossi", (await Ambiente.Leggi(giulia, "uidGiuliaBianchi")).k_bloccati);
 				await giulia.Tocca("<Sblocca>");
 				Assert.DoesNotContain("Hai bloccato", giulia.Schermo());
-				Assert.Empty((await Leggi(giulia, "uidGiuliaBianchi")).k_bloccati);
+				Assert.Empty((await Ambiente.Leggi(giulia, "uidGiuliaBianchi")).k_bloccati);
 
 				await giulia.Tocca("<Aggiungi>");
 				Assert.Contains("<Inviata> (disattivo)", giulia.Schermo());
-				Assert.Contains((await Leggi(giulia, "uidMarioRossi")).k_notizie.Values, n => n.Tipo == "RichiestaAmicizia" && n.IDUtente == "uidGiuliaBianchi");
+				Assert.Contains((await Ambiente.Leggi(giulia, "uidMarioRossi")).k_notizie.Values, n => n.Tipo == "RichiestaAmicizia" && n.IDUtente == "uidGiuliaBianchi");
 				Assert.Empty(giulia.Errori);
 			}
 
@@ -46,8 +43,8 @@ namespace Hangover.Tests
 			await mario.Tocca("vuole fare amicizia");
 			await mario.Tocca("<Accetta>");
 			Assert.Contains("<Amici> (disattivo)", mario.Schermo());
-			Assert.Contains("uidGiuliaBianchi", (await Leggi(mario, "uidMarioRossi")).k_amici);
-			Assert.Contains("uidMarioRossi", (await Leggi(mario, "uidGiuliaBianchi")).k_amici);
+			Assert.Contains("uidGiuliaBianchi", (await Ambiente.Leggi(mario, "uidMarioRossi")).k_amici);
+			Assert.Contains("uidMarioRossi", (await Ambiente.Leggi(mario, "uidGiuliaBianchi")).k_amici);
 			Assert.Empty(mario.Errori);
 		}
 	}
