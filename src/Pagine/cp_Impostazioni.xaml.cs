@@ -281,7 +281,7 @@ namespace Hangover.Pagine{
 			};
 
 			//Mostriamo la pagina di login
-			await Navigation.PushModalAsync(pagina_view);
+			Application.Current.MainPage = App.mainPage = pagina_view;
 
 		} //gestisciLogout
 

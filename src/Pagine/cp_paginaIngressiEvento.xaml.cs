@@ -164,7 +164,9 @@ namespace Hangover.Pagine
         }
         async Task ottieniSpeciale(BigliettoSpeciale speciale)
         {
-            List<string> opzioni = new List<string> { AppResources.btn_book };
+            List<string> opzioni = new List<string>();
+            if (speciale.prenotabile)
+                opzioni.Add(AppResources.btn_book);
             if (speciale.acquistabile)
                 opzioni.Add(AppResources.lbl_special_ticket_buy);
             // The action sheet returns the cancel label when the user backs out. Matching neither

@@ -21,6 +21,9 @@ namespace Hangover.Popup
             stackPagina.Children.Insert(1, pickerPosizione = new view_mappamondo());
             pickerPosizione.setSoloItalia();
             pickerPosizione.entrySelected += cittaSelezionata;
+            // pickerPosizione starts from the default city, before cittaSelezionata is subscribed.
+            App.getCorrente().Regione = Mappamondo.Mappamondo.Instance.default_region.nome;
+            App.getCorrente().Citta = Mappamondo.Mappamondo.Instance.default_provincia.nome;
         }
         private void cittaSelezionata(Object sender, EventArgs e)
         {

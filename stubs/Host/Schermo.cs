@@ -247,11 +247,15 @@ namespace Host
 				else
 				{
 					int pos = int.Parse(x) - 1;
-					c.CurrentItem = lista[pos];
 					c.Position = pos;
 				}
 			});
-			var viste = elementi.GetOrCreateValue(c);
+			if (!elementi.TryGetValue(c, out var viste))
+			{
+				elementi.Add(c, viste = new Dictionary<object, View>());
+				// as the phone's renderer does, CurrentItem follows Position, however it is moved
+				c.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(CarouselView.Position)) c.CurrentItem = c.ItemsSource?.Cast<object>().ElementAtOrDefault(c.Position); };
+			}
 			for (int i = 0; i < lista.Count; i++)
 			{
 				object elemento = lista[i];

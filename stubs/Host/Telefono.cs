@@ -78,6 +78,8 @@ namespace Host
 				MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (p, a) => avvisi.Add(a));
 				PopupNavigation.Instance.PopAllAsync();
 				App = new Hangover.App();
+				// as the phone's platform does, a new root page starts with no modal page over it
+				App.PropertyChanged += (s, e) => { while (e.PropertyName == nameof(Application.MainPage) && App.MainPage.Navigation.ModalStack.Count > 0) App.MainPage.Navigation.PopModalAsync(false); };
 				Sincronizza();
 				App.SendStart();
 			});
@@ -92,6 +94,7 @@ namespace Host
 		public async Task Esegui(string comando)
 		{
 			comando = comando.Trim();
+			await Attendi();
 			SulTelefono(() =>
 			{
 				Disegna();
@@ -118,16 +121,18 @@ namespace Host
 
 		// Waits until the app has settled: nothing queued on the main thread, no request to the
 		// server in flight nor answered in the last 150 ms (the app may be reading it off the main
-		// thread before its next request), no async handler running (unless it waits for an open alert).
+		// thread before its next request), no async handler running and no loading indicator up, such
+		// as the one of the sign-in the app starts by itself (unless they wait for an open alert).
+		// A slow machine only makes it longer: it gives up after massimoMs with no request to the server.
 		public async Task Attendi(int massimoMs = 20000)
 		{
 			var tempo = Stopwatch.StartNew();
-			while (tempo.ElapsedMilliseconds < massimoMs)
+			while (tempo.ElapsedMilliseconds < massimoMs || Volatile.Read(ref richiesteHttp) > 0 || Environment.TickCount64 - Interlocked.Read(ref ultimaRisposta) < massimoMs)
 			{
 				await Task.Delay(10);
 				if (!filo.Fermo(30) || Volatile.Read(ref richiesteHttp) > 0 || Environment.TickCount64 - Interlocked.Read(ref ultimaRisposta) < 150 || (filo.InCorso > 0 && avvisi.Count == 0))
 					continue;
-				if (!SulTelefono(Sincronizza) && filo.Fermo(0))
+				if (!SulTelefono(() => Sincronizza() || (avvisi.Count == 0 && PopupNavigation.Instance.PopupStack.Any(p => p is Hangover.Popup.p_Loading_indicator))) && filo.Fermo(0))
 					return;
 			}
 			uscita.WriteLine("[in attesa] l'app lavora ancora");

@@ -181,6 +181,9 @@ namespace Hangover.Tests
 				await telefono.Tocca("barra <Impostazioni");
 				await telefono.Tocca("Esci");
 				Assert.Contains("== cp_LoginPage", telefono.Schermo());
+				// nothing of the old menu is left behind the login page
+				await telefono.Esegui("b");
+				Assert.StartsWith("== cp_LoginPage", telefono.Schermo());
 			}
 			// The same phone started again.
 			typeof(Pagine.cp_LoginPage).GetField("prima", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);

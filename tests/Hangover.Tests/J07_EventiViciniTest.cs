@@ -50,6 +50,15 @@ namespace Hangover.Tests
 				Assert.Contains("Navigli House Session", schermo);
 				Assert.DoesNotContain("Jazz al Magazzino", schermo);
 			}
+
+			// The chooser's default (Lazio, Roma) taken as shown, by a user who lives in Milano.
+			using (var telefono = await Ambiente.Accedi("giulia.bianchi@example.com", "hangover2", null))
+			{
+				await telefono.Tocca("<Seleziona>");
+				string schermo = telefono.Schermo();
+				Assert.Contains("Techno di Natale", schermo);
+				Assert.DoesNotContain("Jazz al Magazzino", schermo);
+			}
 		}
 	}
 }

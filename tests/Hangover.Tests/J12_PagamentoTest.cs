@@ -17,6 +17,15 @@ namespace Hangover.Tests
 		{
 			var (email, uid) = await NuovoUtente.Crea("Maschio");
 			using var telefono = await Ambiente.Accedi(email, NuovoUtente.Password);
+			// The Cenone is only for sale: buying is offered, booking is not.
+			await telefono.Tocca("Capodanno in Terrazza");
+			await telefono.Tocca("<Prenota>");
+			await telefono.Tocca("Cenone");
+			Assert.Matches(@"scegli: Cosa vuoi fare\?\s+\[1\] <Acquista>\s+\[2\] <Annulla>", telefono.Schermo());
+			await telefono.Esegui("b");
+			await telefono.Esegui("b");
+			await telefono.Esegui("b");
+
 			await telefono.Tocca("Hip Hop Friday");
 			await telefono.Tocca("<Prenota>");
 			await telefono.Tocca("Prevendita");

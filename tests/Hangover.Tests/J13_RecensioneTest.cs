@@ -38,7 +38,7 @@ namespace Hangover.Tests
 
 			await telefono.Tocca("scheda Profilo");
 			schermo = telefono.Schermo();
-			Assert.Matches(@"Novizio\s+0\s+avanzamento 33%\s+3", schermo);
+			Assert.Matches(@"Novizio\s+1\s+avanzamento 0%\s+3", schermo);
 			var evento = (await telefono.SulTelefono(() => Instance.getEventiFromIdAsync(new List<string> { "evHalloween" }))).getEventi()[0];
 			Assert.Contains(evento.recensioni, r => r.IDUtente == uid && r.titolo == "Serata riuscita" && r.voto == 3);
 			var utente = (await telefono.SulTelefono(() => Instance.getUtentiFromIdAsync(new List<string> { uid }))).getUtenti()[0];

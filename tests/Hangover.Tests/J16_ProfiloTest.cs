@@ -17,6 +17,7 @@ namespace Hangover.Tests
 			string schermo = telefono.Schermo();
 			Assert.Contains("Prova Test", schermo);
 			Assert.Matches(@"\] 0\s+Recensioni", schermo);
+			Assert.Matches(@"Nessun livello\s+0\s+avanzamento 0%\s+1", schermo);
 			var preferiti = Regex.Match(schermo, @"\[(\d+)\] 1\s+Preferiti");
 			Assert.True(preferiti.Success, schermo);
 			Assert.Contains("Hip Hop Friday", schermo);
