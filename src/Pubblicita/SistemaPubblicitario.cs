@@ -411,14 +411,13 @@ namespace Hangover.Pubblicita
             }
 
             /// <summary>
-            /// This is the only property here with no null check, so reading it on an ad slot
-            /// throws.
+            /// An ad slot cannot be added to the favourites.
             /// </summary>
             public bool canBeAddedToFavourite
             {
                 get
                 {
-                    return locale.canBeAddedToFavourite;
+                    return locale != null ? locale.canBeAddedToFavourite : false;
                 }
             }
 

@@ -87,8 +87,11 @@ namespace Hangover.Sistema
                     Dictionary<Permission, PermissionStatus> results = await CrossPermissions.Current.RequestPermissionsAsync(new[] { Permission.Camera, Permission.Storage });
                     permissionStatus = results[Permission.Camera];
                     storageStatus = results[Permission.Storage];
-                    // After the request the check runs again recursively; this repeats for as long
-                    // as either permission stays ungranted.
+                    // A refusal ends here; once both are granted the check runs again.
+                    if (permissionStatus != PermissionStatus.Granted || storageStatus != PermissionStatus.Granted)
+                    {
+                        return new authWrapper { code = "500", message = AppResources.lbl_camera_permission };
+                    }
                     return await autorizzaCameraAsync();
                 }
                 else if (permissionStatus == PermissionStatus.Granted && storageStatus == PermissionStatus.Granted)
@@ -136,9 +139,8 @@ namespace Hangover.Sistema
                 return new authWrapper { code = "500", message = ex.Message };
             }
 
-            // A request that ends without Granted still falls through here and reports "200", so
-            // callers see success.
-            return new authWrapper { code = "200", message = "ok" };
+            // A request that ends without Granted falls through here.
+            return new authWrapper { code = "500", message = AppResources.lbl_postion_permission };
 
         }
 
@@ -226,6 +228,10 @@ namespace Hangover.Sistema
                     Dictionary<Permission, PermissionStatus> results = await CrossPermissions.Current.RequestPermissionsAsync(new[] { Permission.Camera, Permission.Storage });
                     permissionStatus = results[Permission.Camera];
                     storageStatus = results[Permission.Storage];
+                    if (permissionStatus != PermissionStatus.Granted || storageStatus != PermissionStatus.Granted)
+                    {
+                        return new cameraWrapper { code = "500", message = AppResources.lbl_camera_permission };
+                    }
                     return await apriFotocameraAsync(nomeFile);
                 }
                 else if (permissionStatus == PermissionStatus.Granted && storageStatus == PermissionStatus.Granted)
@@ -357,7 +363,7 @@ namespace Hangover.Sistema
                 // Comma decimal separators are turned into dots so the coordinates stay valid
                 // under locales such as Italian, e.g. 45,46 becomes 45.46.
                 url = new Uri("http://maps.google.com/maps?q=" + locale.latitude.ToString().Replace(",", ".")
-                    + "," + locale.longitude.ToString().Replace(",", ".") + "(" + locale.Nome + ")&z=15");
+                    + "," + locale.longitude.ToString().Replace(",", ".") + "(" + Uri.EscapeDataString(locale.Nome) + ")&z=15");
 
             }
             else
