@@ -128,9 +128,9 @@ namespace Hangover.Factory
             // The remaining time is measured from the server clock, not the device clock, so a
             // wrong phone time does not change it.
             var nowServer = converter_DateTime.UnixTimeStampToDateTime(await Sistema.Sistema.Instance.getDataAsync());
-            // Validity is always taken from fineValiditaMaschio, whatever the current user's
-            // gender.
-            var nowPrezzo = converter_DateTime.UnixTimeStampToDateTime(prezzo.fineValiditaMaschio);
+            // Validity is taken from the current user's own window, as getPrezzo picks the price:
+            // only "Maschio" gets the male one.
+            var nowPrezzo = converter_DateTime.UnixTimeStampToDateTime(App.getCorrente().Sesso == "Maschio" ? prezzo.fineValiditaMaschio : prezzo.fineValiditaFemmina);
             var distanza = converter_DateTime.DeterminePreciseHours(nowServer, nowPrezzo);
 
             stack.Children.Add(await getStackPrezzoOldAsync(prezzo.getPrezzo(App.getCorrente())));
@@ -439,10 +439,10 @@ namespace Hangover.Factory
             navigation.Clicked += (sender, e) =>
             {
                 // Commas are replaced with dots because ToString uses the current culture, which
-                // may print 45,46 instead of 45.46. The venue name is not URL-encoded here, unlike
-                // the address in the Apple Maps branch.
+                // may print 45,46 instead of 45.46. The venue name is URL-encoded, as the address
+                // is in the Apple Maps branch.
                 if (Device.RuntimePlatform == "Android")
-                    Device.OpenUri(new Uri("http://maps.google.com/maps?q=" + evento.latitude.ToString().Replace(",", ".") + "," + evento.longitude.ToString().Replace(",", ".") + "(" + evento.localeAssociato.Nome + ")&z=15"));
+                    Device.OpenUri(new Uri("http://maps.google.com/maps?q=" + evento.latitude.ToString().Replace(",", ".") + "," + evento.longitude.ToString().Replace(",", ".") + "(" + Uri.EscapeDataString(evento.localeAssociato.Nome) + ")&z=15"));
                 else
                     Device.OpenUri(new Uri(String.Format("http://maps.apple.com/?q={0}", System.Net.WebUtility.UrlEncode(evento.localeAssociato.Indirizzo + " " + evento.localeAssociato.Città))));
             };

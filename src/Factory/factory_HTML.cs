@@ -33,36 +33,35 @@ namespace Hangover.Factory
 		public String creaImmagineNotizia(Hangover.Model.Notizia input)
 		{
 			String url_immagine = "errorplaceholder.png";
-			// Unlike creaTestoNotizia, this does not check for null, so a missing utente, locale
-			// or evento throws.
+			// As in creaTestoNotizia, a missing utente, locale or evento keeps the placeholder.
 			switch (input.Tipo)
 			{
 				case "ContenutoPiaciuto":
-					url_immagine = input.utente.url_immagine;
+					url_immagine = input.utente?.url_immagine ?? url_immagine;
 					break;
 				case "NuovoCommento":
-					url_immagine = input.utente.url_immagine;
+					url_immagine = input.utente?.url_immagine ?? url_immagine;
 					break;
 				case "NuovoContenuto":
-					url_immagine = input.utente.url_immagine;
+					url_immagine = input.utente?.url_immagine ?? url_immagine;
 					break;
 				case "NuovoEvento":
-					url_immagine = input.locale.url_immagine;
+					url_immagine = input.locale?.url_immagine ?? url_immagine;
 					break;
 				case "EventoModificato":
-					url_immagine = input.evento.url_immagine;
+					url_immagine = input.evento?.url_immagine ?? url_immagine;
 					break;
 				case "RichiestaAmicizia":
-					url_immagine = input.utente.url_immagine;
+					url_immagine = input.utente?.url_immagine ?? url_immagine;
 					break;
 				case "RichiestaAccettata":
-					url_immagine = input.utente.url_immagine;
+					url_immagine = input.utente?.url_immagine ?? url_immagine;
 					break;
 				case "QualificaPR":
-					url_immagine = input.locale.url_immagine;
+					url_immagine = input.locale?.url_immagine ?? url_immagine;
 					break;
 				case "AmicoEvento":
-					url_immagine = input.utente.url_immagine;
+					url_immagine = input.utente?.url_immagine ?? url_immagine;
 					break;
 			}
 			return url_immagine;
@@ -100,14 +99,13 @@ namespace Hangover.Factory
 					output += "<font face=Arial size=5 color =" + ARANCIO_HANGOVER + "><b>" + codifica(input.utente.getNomeCompleto) + "</b><br></ font >";
 					Hangover.Model.Utente utente = input.utente;
 					String loggedID = App.getCorrente().ID;
-					// utente is input.utente, so this comparison is always true and only the first
-					// message is ever produced.
-					if (utente.ID.Equals(input.utente.ID))
+					// The commenter is compared with whoever uploaded the commented content.
+					if (utente.ID.Equals(input.IDCaricanteContenuto))
 					{
 						output += "<font face=Arial size=5 color = " + GRIGIO_NOTIFICA + "> ha commentato il suo contenuto.</ font >";
 						break;
 					}
-					else if (utente.ID.Equals(loggedID))
+					else if (loggedID != null && loggedID.Equals(input.IDCaricanteContenuto))
 					{
 						output += "<font face=Arial size=5 color = " + GRIGIO_NOTIFICA + "> ha commentato il tuo contenuto.</ font >";
 						break;
@@ -127,8 +125,12 @@ namespace Hangover.Factory
 					output += "<font face=Arial size=5 color =" + GRIGIO_NOTIFICA + "> ha caricato un nuovo contenuto presso:<br></ font >";
 					output += "<font face=Arial size=5 color =" + ARANCIO_HANGOVER + "><b>" + codifica(input.evento.NomeEvento) + "</b></ font >";
 					break;
-				// NuovoEvento and EventoCancellato have no null check; a missing evento throws.
 				case "NuovoEvento":
+					if (input.evento == null)
+					{//Caso di notifica malevola.
+						output += "<font face=Arial size=5 color = " + GRIGIO_NOTIFICA + ">Notifica non riconosciuta.</ font >";
+						break;
+					}
 					output += "<font face=Arial size=5 color =" + ARANCIO_HANGOVER + "><b>" + codifica(input.evento.NomeLocale) + "</b><br></ font >";
 					output += "<font face=Arial size=5 color=" + GRIGIO_NOTIFICA + "> ha appena creato l'evento:<br></ font >";
 					output += "<font face=Arial size=5 color =" + ARANCIO_HANGOVER + "><b>" + codifica(input.evento.NomeEvento) + "</b><br></ font >";
@@ -196,7 +198,7 @@ namespace Hangover.Factory
 					output+= "<font face=Arial size=5 color = " + GRIGIO_NOTIFICA + ">Notifica non riconosciuta.</ font >";
 					break;
 			}
-			output += "<html><body><left>";
+			output += "</left></body></html>";
 			return output;
 		}
 	}

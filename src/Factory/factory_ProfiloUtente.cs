@@ -105,8 +105,8 @@ namespace Hangover.Factory
         }
 
         /// <summary>
-        /// Returns the carousel of events the user takes part in, followed by its "Parteciperà a"
-        /// heading; callers add the views in the order of this list.
+        /// Returns the "Parteciperà a" heading followed by the carousel of events the user takes
+        /// part in; callers add the views in the order of this list.
         /// </summary>
         public List<Xamarin.Forms.View> generaStackEventi(Utente user)
         {
@@ -114,7 +114,7 @@ namespace Hangover.Factory
             view_LoadingCarousel LayoutVistoPrima = new view_LoadingCarousel();
             LayoutVistoPrima.aggiornaCarousel(EventiPartecipante);
 
-            return new List<Xamarin.Forms.View>() {LayoutVistoPrima, factory_carousel.Instance.generaStackLabel("Parteciperà a", "i")};
+            return new List<Xamarin.Forms.View>() {factory_carousel.Instance.generaStackLabel("Parteciperà a", "i"), LayoutVistoPrima};
         }
     }
 }

@@ -69,15 +69,14 @@ namespace Hangover.Factory
 			switch (input.GetType().GenericTypeArguments[0].Name)
 			{
 				case "Utente":
-					// The "as" cast yields null unless input is exactly a List, and FirstOrDefault
-					// on null would then throw.
-					List<Utente> utenti = input as List<Utente>;
+					// The "as" cast takes any collection of this element type, not only a List.
+					ICollection<Utente> utenti = input as ICollection<Utente>;
 					cv.ItemTemplate = new DataTemplate(typeof(Celle.view_utente_orizzontale));
 					cv.ItemsSource = utenti;
 					cv.CurrentItem = utenti.FirstOrDefault();
 					break;
 				case "Evento":
-					List<Evento> eventi = input as List<Evento>;
+					ICollection<Evento> eventi = input as ICollection<Evento>;
 					cv.ItemTemplate = new DataTemplate(typeof(Celle.view_evento_new));
 					// Only event carousels get an explicit height.
 					cv.HeightRequest = ALTEZZACAROUSELEVENTI;
@@ -85,7 +84,7 @@ namespace Hangover.Factory
 					cv.CurrentItem = eventi.FirstOrDefault();
 					break;
 				case "Locale":
-					List<Locale> locali = input as List<Locale>;
+					ICollection<Locale> locali = input as ICollection<Locale>;
 					// Locale gets no ItemTemplate, so items are rendered with the carousel's
 					// default display.
 					cv.ItemsSource = locali;

@@ -45,7 +45,7 @@ namespace Hangover.Mappamondo
             if (italia != null)
             {
                 default_region = regioneDaNome("Lazio");
-                default_provincia = provinciaDaNome("Roma", default_region);
+                default_provincia = default_region == null ? null : provinciaDaNome("Roma", default_region);
             }
         }
             

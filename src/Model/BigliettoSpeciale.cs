@@ -89,12 +89,13 @@ namespace Hangover.Model
         }
 
         /// <summary>
-        /// Also false when the user already bought or booked; the check uses Utente equality.
+        /// Also false when the user already bought or booked; the check uses the ID lists, which
+        /// are filled both on load and by the add methods.
         /// </summary>
         public bool canUserBuy(Utente user)
         {
             // Only numero == 0 blocks, so a negative numero still lets a purchase through.
-            return !acquirenti.Contains(user) && !prenotanti.Contains(user) && numero != 0;
+            return !k_acquirenti.Contains(user.ID) && !k_prenotati.Contains(user.ID) && numero != 0;
         }
 
         /// <summary>

@@ -592,10 +592,8 @@ namespace Hangover.Model
         {
             get
             {
-                // An empty bonus string still counts as a bonus here, while getDescrizioneCompleta
-                // skips empty text. So the pin icon and outline can show a bonus with no bonus
-                // section in the description.
-                return this.bonusHangover != null;
+                // An empty bonus string counts as no bonus, as getDescrizioneCompleta skips it.
+                return !String.IsNullOrEmpty(this.bonusHangover);
             }
         }
 
@@ -798,7 +796,7 @@ namespace Hangover.Model
         public void aggiungiUtenteLista(Utente utente)
         {
             this.utentiLista.Add(utente);
-            // k_lista must be non-null, and it is only set from the wrapper. nLista is resynced
+            // k_lista is set from the wrapper, empty when no list was stored. nLista is resynced
             // from the key count, not the user list.
             this.k_lista.Add(utente.ID);
             this.nLista = this.k_lista.Count;
@@ -959,11 +957,11 @@ namespace Hangover.Model
                     countBigliettiSpecialiUsati++;
             }
 
-            // Counts as sold out only when the sold presale count equals NumeroPrevendite exactly,
+            // Counts as sold out only when the sold presale count reaches NumeroPrevendite,
             // there is no guest list (NumeroLista == 0), and every special ticket reports sold
             // out. With no prices, no special tickets and NumeroPrevendite 0 this is true.
             // Otherwise the stored SoldOut flag decides.
-            if (countPreventiteUsate == this.NumeroPrevendite && this.NumeroLista == 0 && countBigliettiSpecialiUsati == this.bigliettiSpeciali.Count)
+            if (countPreventiteUsate >= this.NumeroPrevendite && this.NumeroLista == 0 && countBigliettiSpecialiUsati == this.bigliettiSpeciali.Count)
             {
                 return true;
 
@@ -1131,16 +1129,15 @@ namespace Hangover.Model
         }
 
         /// <summary>
-        /// Uses NomeEvento and InizioEvento, which Equals also compares when either ID is null.
-        /// When both IDs are set, Equals goes by ID alone, so two events with the same ID but
-        /// different names hash differently. Adding localeAssociato makes the hash change once
-        /// getInformazioniFromNodiAsync loads it. Throws if NomeEvento is null.
+        /// Goes by ID when set, as Equals does when both IDs are set, so the hash does not change
+        /// when getInformazioniFromNodiAsync loads localeAssociato. Without an ID it uses
+        /// NomeEvento and InizioEvento, which Equals then compares. Throws if NomeEvento is null.
         /// </summary>
         public override int GetHashCode()
         {
-            if (this.localeAssociato != null)
+            if (this.ID != null)
             {
-                return this.localeAssociato.GetHashCode() + this.NomeEvento.GetHashCode() + this.InizioEvento.GetHashCode();
+                return this.ID.GetHashCode();
 
             }
 
@@ -1294,7 +1291,7 @@ namespace Hangover.Model
 
                 // These key lists are kept by reference from the wrapper.
                 // getInformazioniFromNodiAsync later resolves them into user objects.
-                toRet.k_lista = this.lista;
+                toRet.k_lista = this.lista ?? new List<String>();
                 toRet.k_visite = this.visite;
                 toRet.k_partecipanti = this.partecipanti;
 

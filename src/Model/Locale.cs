@@ -73,10 +73,9 @@ namespace Hangover.Model
         public List<string> k_eventi = new List<string>();
 
         /// <summary>
-        /// This starts as null and only generaOggetto assigns it. Code that reads it has to allow
-        /// for null.
+        /// This starts empty, and generaOggetto keeps it empty when no visits were stored.
         /// </summary>
-        public Dictionary<long, string> visite;
+        public Dictionary<long, string> visite = new Dictionary<long, string>();
 
         [JsonProperty("proprietario")]
         private Proprietario proprietario = new Proprietario();
@@ -153,8 +152,7 @@ namespace Hangover.Model
                 long data = await Sistema.Sistema.Instance.getDataAsync();
                 string path = "VisiteLocali/" + this.ID + "/" + data;
                 var datiVisita = await PersistanceStorage.PersistanceStorage.Instance.caricaOggettoAsync(path,input.ID);
-                // The visit is added locally only after the store returns a result. visite must
-                // not be null here.
+                // The visit is added locally only after the store returns a result.
                 if(datiVisita != null)
                     visite.Add(data, input.ID);
 
@@ -188,7 +186,8 @@ namespace Hangover.Model
 
             /// <summary>
             /// Builds a Locale from its stored form, with ID coming from the node key. The key
-            /// lists are taken over as they are, not copied, and may be null.
+            /// lists are taken over as they are, not copied; favourites and visits start empty when
+            /// none were stored, the other lists may be null.
             /// </summary>
             public Locale generaOggetto(string IDLocale)
             {
@@ -208,10 +207,10 @@ namespace Hangover.Model
                     Regione = this.Regione,
                     SitoWeb = this.SitoWeb,
                     Telefono = this.Telefono,
-                    k_preferiscono = this.preferiscono,
+                    k_preferiscono = this.preferiscono ?? new List<string>(),
                     k_collaboratori = this.collaboratori,
                     k_eventi = this.eventi,
-                    visite = this.visite
+                    visite = this.visite ?? new Dictionary<long, string>()
                 };
 
                 // If there are several owner entries, the last one iterated wins. proprietario
@@ -470,11 +469,10 @@ namespace Hangover.Model
         /// <returns></returns>
         public Evento getUltimoEventoProgramma()
         {
-            // This sorts the eventi list itself, not a copy. First throws when there are no
-            // events.
-            List<Evento> programma = this.eventi;
-            programma.Sort();
-            return programma.First();
+            // Takes the upcoming events, sorted, so the eventi list itself keeps its order. Null
+            // when none is scheduled.
+            List<Evento> programma = getEventiProgramma(converter_DateTime.DataTimeToUnixTimeStamp(DateTime.Now));
+            return programma.FirstOrDefault();
         }
 
         /// <summary>

@@ -33,8 +33,8 @@ namespace Hangover.Model
                     fineValiditaFemmina = this.fineValiditaFemmina,
                     prezzoFemmina = this.prezzoFemmina,
                     prezzoMaschio = this.prezzoMaschio,
-                    k_utenti = this.utenti,
-                    k_punti = this.punti
+                    k_utenti = this.utenti ?? new List<string>(),
+                    k_punti = this.punti ?? new List<string>()
                 };
             }
         }
@@ -70,11 +70,11 @@ namespace Hangover.Model
         public List<Utente> punti = new List<Utente>();
 
         /// <summary>
-        /// The ID lists may be null after generaOggetto, and the Add methods then throw.
+        /// The ID lists start empty when no stored list exists, so the Add methods can fill them.
         /// </summary>
-        public List<string> k_utenti;
+        public List<string> k_utenti = new List<string>();
 
-        public List<string> k_punti;
+        public List<string> k_punti = new List<string>();
 
         public PrezzoEvento(Evento padre)
         {

@@ -602,7 +602,7 @@ namespace Hangover.Model
 
         /// <summary>
         /// The ticket list is emptied before the fetch. A failed fetch therefore leaves it empty,
-        /// while k_biglietti keeps its earlier content and the call still reports 200.
+        /// while k_biglietti keeps its earlier content, and the call reports the error.
         /// </summary>
         public async Task<relationshipWrapper> refreshBigliettiAsync()
         {
@@ -610,7 +610,7 @@ namespace Hangover.Model
             bigliettiWrapper ticketList = await Hangover.PersistanceStorage.PersistanceStorage.Instance.getBigliettiAsync(this);
             if (!ticketList.isSuccessFull())
             {
-                return new relationshipWrapper() { code = "200", message = "ok" };
+                return new relationshipWrapper() { code = "500", message = "error getting user tickets " + ticketList.message };
             }
             else
             {
@@ -1180,6 +1180,7 @@ namespace Hangover.Model
             {
                 Nome = utente.Nome;
                 Cognome = utente.Cognome;
+                Sesso = utente.Sesso;
                 url_immagine = utente.url_immagine;
                 Regione = utente.Regione;
                 Citta = utente.Citta;

@@ -357,7 +357,7 @@ namespace Hangover.Sistema
                 // Comma decimal separators are turned into dots so the coordinates stay valid
                 // under locales such as Italian, e.g. 45,46 becomes 45.46.
                 url = new Uri("http://maps.google.com/maps?q=" + locale.latitude.ToString().Replace(",", ".")
-                    + "," + locale.longitude.ToString().Replace(",", ".") + "(" + locale.Nome + ")&z=15");
+                    + "," + locale.longitude.ToString().Replace(",", ".") + "(" + Uri.EscapeDataString(locale.Nome) + ")&z=15");
 
             }
             else

@@ -1,6 +1,10 @@
+using System;
 using System.Net.Http;
+using System.Net.Http.Json;
+using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Xunit;
+using static Hangover.PersistanceStorage.PersistanceStorage;
 
 namespace Hangover.Tests
 {
@@ -31,6 +35,38 @@ namespace Hangover.Tests
 			string visite = await new HttpClient().GetStringAsync(PersistanceStorage.PersistanceStorage.URL + "VisiteEventi/evTechnoNatale.json");
 			Assert.Contains("uidMarioRossi", visite);
 			Assert.Empty(telefono.Errori);
+		}
+
+		// A woman's price tier ends later than the men's: the time left shown is that of her own window.
+		[Fact]
+		public async Task J10_PrezzoPerSesso_ValiditaDellaPropriaFinestra()
+		{
+			var (email, uid) = await NuovoUtente.Crea("Femmina");
+			string evento = "evPrezzi" + uid, locale = "locPrezzi" + uid;
+			long adesso = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), giorno = 86400000;
+			using (var http = new HttpClient { BaseAddress = new Uri(URL) })
+			{
+				var nodoLocale = JsonNode.Parse(await http.GetStringAsync("Locale/locNotteRomana.json"));
+				nodoLocale["Latitudine"] = 38.1;
+				nodoLocale["Longitudine"] = 13.36;
+				await http.PutAsJsonAsync("Locale/" + locale + ".json", nodoLocale);
+				var nodoEvento = JsonNode.Parse(await http.GetStringAsync("Evento/evTechnoNatale.json"));
+				nodoEvento["NomeEvento"] = "Serata dei prezzi";
+				nodoEvento["Locale"] = locale;
+				nodoEvento["Lat"] = 38.1;
+				nodoEvento["Long"] = 13.36;
+				await http.PutAsJsonAsync("Evento/" + evento + ".json", nodoEvento);
+				await http.PutAsJsonAsync("Prezzo/" + evento + ".json", new
+				{
+					prz1 = new { inizioValiditaMaschio = adesso - giorno, fineValiditaMaschio = adesso + 3 * giorno, inizioValiditaFemmina = adesso - giorno, fineValiditaFemmina = adesso + 10 * giorno + giorno / 2, prezzoMaschio = 15, prezzoFemmina = 12 },
+					prz2 = new { inizioValiditaMaschio = adesso + 3 * giorno, fineValiditaMaschio = adesso + 20 * giorno, inizioValiditaFemmina = adesso + 10 * giorno + giorno / 2, fineValiditaFemmina = adesso + 20 * giorno, prezzoMaschio = 20, prezzoFemmina = 15 },
+				});
+			}
+			using var telefono = await Ambiente.Accedi(email, NuovoUtente.Password, "38.1,13.36");
+			await telefono.Tocca("Serata dei prezzi");
+			string schermo = telefono.Schermo();
+			Assert.Contains("12 Euro", schermo);
+			Assert.Contains("10 gio, ", schermo);
 		}
 	}
 }
