@@ -104,8 +104,10 @@ namespace Hangover.Pagine
                 listview_eventi.IsRefreshing = false;
 
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                listview_eventi.IsRefreshing = false;
+                await App.mostraErrore(e.Message);
             }
         }
 
@@ -237,6 +239,7 @@ namespace Hangover.Pagine
 
 
                 filtro_eventi_preferiti.Sort(new comparatore_EventiDataFine());
+                filtro_eventi_preferiti.Reverse();
                 return filtro_eventi_preferiti;
             }
             catch (Exception e)
@@ -256,6 +259,7 @@ namespace Hangover.Pagine
                 listview_eventi.IsRefreshing = true;
 
                 await getEventiFromDistanza();
+                eventiHot = getEventiHot();
                 gestisciCambioSegmentedEventi(SegControl.SelectedSegment);
                 abilitaBottoneMappa();
 
@@ -369,6 +373,8 @@ namespace Hangover.Pagine
                     // The "today" filter is combined with the slider's current value.
                     filtro_eventi_distanti = (eventiRange.Where(evento => evento.distanza <= slider_distanza.Value &&
                                                                 evento.isOggi(oggi))).ToList();
+                    filtro_eventi_distanti.Sort(new comparatore_EventiDataFine());
+                    filtro_eventi_distanti.Reverse();
 
                 }
                 else

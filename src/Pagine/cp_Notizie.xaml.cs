@@ -77,6 +77,7 @@ namespace Hangover.Pagine
 		{
 			if (input.Count == 0)
 			{
+				listview_notizie.ItemsSource = input;
 				aggiungiAvvisoPaginaVuota();
 				return;
 			}
@@ -112,7 +113,7 @@ namespace Hangover.Pagine
 		{
 			listview_notizie.IsRefreshing = true;
 			await App.getCorrente().refeshNotizieAsync();
-			// An empty refreshed list shows the notice without clearing the previous ItemsSource.
+			// An empty refreshed list empties the list and shows the notice.
 			popolaLista(App.getCorrente().notizie);
 			listview_notizie.IsRefreshing = false;
 		}

@@ -62,6 +62,7 @@ namespace Hangover.Pagine
 		{
 			if (biglietti.Count == 0)
 			{
+				listview_biglietti.ItemsSource = biglietti;
 				aggiungiAvvisoPaginaVuota();
 				return;
 			}

@@ -79,9 +79,9 @@ namespace Hangover.Pagine
                 //Renderizza il bottone di acquisto alla fine della pagina
                 await mostraBottoneAcquistoAsync();
             }
-            catch (Exception)
+            catch (Exception e)
             {
-
+                await App.mostraErrore(e.Message);
             }
 
         }
@@ -114,7 +114,7 @@ namespace Hangover.Pagine
 
         public void refreshRecensioni()
         {
-            if (SegementedControl.Children[SegementedControl.SelectedSegment].Text == "Recensioni")
+            if (SegementedControl.Children[SegementedControl.SelectedSegment].Text.Equals(AppResources.lbl_reviews))
             {
                 this.gestisciCambiamentoSegmented(SegementedControl.Children[SegementedControl.SelectedSegment].Text);
             }

@@ -99,7 +99,7 @@ namespace Hangover.Pagine
             {
                 return;
             }
-            else if (wrapper.rimasti == 0)
+            else if (wrapper.rimasti <= 0)
             {
                 await App.mostraAvviso(AppResources.err_no_more_tickets);
                 return;

@@ -116,8 +116,10 @@ namespace Hangover.View
         private void itemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             // Assigning selectedItem triggers testoVariato, which sets selectedEntry to null, so
-            // selectedEntry is assigned after the setter has run. This cast throws if the
-            // ListView's selection is cleared to null.
+            // selectedEntry is assigned after the setter has run. A selection cleared to null is
+            // ignored.
+            if (e.SelectedItem == null)
+                return;
             selectedEntry = selectedItem = (((ListView)sender).SelectedItem as wrapperLista).titolo;
             suggestionSelected(this, e);
         }

@@ -40,6 +40,8 @@ namespace Hangover.View
             // title sits beneath it.
             this.stackPagina.Children.Add(carousel = factory_carousel.Instance.generaCarouselView<T>(input));
             this.stackPagina.Children.Add(stack_titolo);
+            // The title stack has no height until it is laid out, so the height is set again then.
+            stack_titolo.SizeChanged += (sender, e) => this.stackPagina.HeightRequest = factory_carousel.ALTEZZACAROUSELEVENTI + stack_titolo.Height;
             this.stackPagina.HeightRequest = factory_carousel.ALTEZZACAROUSELEVENTI + stack_titolo.Height;
 
         }

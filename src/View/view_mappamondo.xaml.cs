@@ -122,6 +122,7 @@ namespace Hangover.View
                     // picker is emptied so a city from the old region can't stay selected.
                     picker_province.itemSource = Mappamondo.Mappamondo.Instance.getCittaToString(Mappamondo.Mappamondo.Instance.regioneDaNome(regione));
                     picker_province.emptySelection();
+                    wrapper.città = null;
                     break;
                 case "picker_citta":
                     wrapper.città = regione;

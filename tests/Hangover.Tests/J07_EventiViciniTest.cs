@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Hangover.Tests
@@ -37,6 +39,15 @@ namespace Hangover.Tests
 				Assert.Contains("== p_PopupPosizione ==", telefono.Schermo());
 				await telefono.Tocca("Regione", "Lomb");
 				await telefono.Tocca("Lombardia");
+				// The region list's selection cleared to null, as the phone may do, keeps the region.
+				telefono.SulTelefono(() =>
+				{
+					var regioni = new View.view_Autosuggestion("Regione") { itemSource = new List<string> { "Lazio", "Lombardia" } };
+					var lista = (ListView)((StackLayout)((Frame)regioni.Children[0]).Content).Children[1];
+					lista.SelectedItem = new View.view_Autosuggestion.wrapperLista { titolo = "Lombardia" };
+					lista.SelectedItem = null;
+					Assert.Equal("Lombardia", regioni.selectedItem);
+				});
 				await telefono.Tocca("Seleziona la città", "Mil");
 				await telefono.Tocca("Milano");
 				await telefono.Tocca("<Seleziona>");
