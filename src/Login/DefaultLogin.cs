@@ -36,9 +36,10 @@ namespace Hangover.Login
 				PersistanceStorage.PersistanceStorage.FirebaseToken = 
 					Task.FromResult<String>(((FirebaseAuth)(PersistanceStorage.PersistanceStorage.Instance.sessione)).FirebaseToken);
 
-				// If identificaUtente returns null, the next line throws and the catch below shows
-				// no message because the exception is not a FirebaseAuthException.
+				// If identificaUtente returns null, it has already shown why.
 				da_ritornare = await identificaUtente(((FirebaseAuth)(PersistanceStorage.PersistanceStorage.Instance.sessione)).User.LocalId);
+				if (da_ritornare == null)
+					return null;
 				//Questa linea determina se per l'account che ho appena fatto l'accesso è la prima volta.
 				Sistema.Memoria.Instance.isLoginNewAccount(da_ritornare.ID);
 				// Credentials are saved only after the user has been identified and the
@@ -48,8 +49,8 @@ namespace Hangover.Login
 			}
 			catch (Exception ex)
 			{
-				// Any exception that is not a FirebaseAuthException is swallowed without a message
-				// and the method returns null.
+				// Any exception that is not a FirebaseAuthException shows its own message, and the
+				// method returns what it had found.
 				if (ex is FirebaseAuthException)
 				{
 					switch (((FirebaseAuthException)ex).Reason)
@@ -77,6 +78,10 @@ namespace Hangover.Login
 							await App.mostraErrore(AppResources.lbl_error);
 							break;
 					}
+				}
+				else
+				{
+					await App.mostraErrore(AppResources.lbl_error_description + ex.Message);
 				}
 			}
 			return da_ritornare;

@@ -73,12 +73,12 @@ namespace Hangover.Pagine {
             } catch(Exception error) {
                 App.mostraErrore(error.Message);
                 this.popPagina();
+                return;
             }
           
 
 
-            // Reached after a successful login and also after the catch, which has already popped
-            // once.
+            // Reached after a successful login only; the catch has popped the page already.
             this.popPagina();
         }
 
@@ -96,7 +96,9 @@ namespace Hangover.Pagine {
                 await App.dismissAllPopup();
                 await this.Navigation.PushAsync(new cp_Registrazione(new Facebook.Facebook.facebookWrapper(info_user)));
 
-            } catch(Exception) {
+            } catch(Exception error) {
+                await App.mostraErrore(error.Message);
+                this.popPagina();
             }
         }
 

@@ -156,6 +156,10 @@ namespace Hangover.Pagine{
 			//Creiamo la variabile per la risposta della foto
 			Plugin.Media.Abstractions.MediaFile file = null;
 
+			// A sheet closed by tapping outside answers null: nothing was chosen.
+			if (dove == null)
+				return;
+
 			if (dove.Equals(AppResources.lbl_gallery)){
 
 				//Apriamo la galleria
@@ -202,10 +206,10 @@ namespace Hangover.Pagine{
 			//Aggiorniamo l'immagine del profilo nel database
 			Hangover.PersistanceStorage.PersistanceStorage.uploadObjectWrapper risposta_foto_profilo = await App.getCorrente().aggiornaImmagineProfiloAsync(file);
 
+			await App.dismissLoandingIndicator();
+
 			if (!risposta_foto_profilo.isSuccessFull())
 				await App.mostraErrore(risposta_foto_profilo.message);
-
-			await App.dismissLoandingIndicator();
 
 		}
 
@@ -216,6 +220,7 @@ namespace Hangover.Pagine{
 				var foto = await Hangover.Facebook.Facebook.Instance.ottieniFotoProfiloUtenteAsync();
 
 				if (!foto.isSuccessFull()) {
+					await App.dismissLoandingIndicator();
 					await App.mostraErrore(foto.message);
 					return;
 				}
@@ -248,8 +253,11 @@ namespace Hangover.Pagine{
 				//Avviamo l'attessa
 				user.Privacy = !attiva;
 				PersistanceStorage.PersistanceStorage.uploadObjectWrapper risultato = await App.getCorrente().aggiornaUtenteAsync(user);
-				if (!risultato.isSuccessFull())
+				// A failed save puts the old flag back, so the list shows what is stored.
+				if (!risultato.isSuccessFull()) {
+					user.Privacy = attiva;
 					await App.mostraErrore(risultato.message);
+				}
 
 				await this.Navigation.PopAllPopupAsync();
 

@@ -89,11 +89,12 @@ namespace Hangover.Pagine
         async void gestisciLoginAnonimo(object sender, EventArgs e)
         {
             await App.mostraIndicatoreCaricamento();
-            // Checks the service status before anonymous sign-in; if it is offline, the reason is
-            // shown and sign-in stops here.
+            // Checks the service status before anonymous sign-in; if it is offline, the loading
+            // indicator is closed, the reason is shown and sign-in stops here.
             PersistanceStorage.PersistanceStorage.statusWrapper wrap =  await PersistanceStorage.PersistanceStorage.Instance.getStatoServizioAsync();
             if(!wrap.data.online)
             {
+                await App.dismissLoandingIndicator();
                 await App.mostraAvviso(wrap.data.reason);
                 return;
             }

@@ -12,11 +12,12 @@ namespace Hangover.Pagine
         public abstract void mostraTutorial();
 
         /// <summary>
-        /// Only calls the base, so shouldSeeTutorial is never triggered from here.
+        /// Each appearing checks whether the page's tutorial is still to be shown.
         /// </summary>
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            shouldSeeTutorial();
         }
 
         private void shouldSeeTutorial()
@@ -27,6 +28,8 @@ namespace Hangover.Pagine
             }
             if (!Memoria.Instance.hasUserSeenTutorialonPage(this))
             {
+                // Stored as seen first, as abstract_FirstPage does, so it is shown once.
+                Memoria.Instance.salvaOggettoMemoria(Memoria.HAS_USER_SEEN + GetType().Name, true);
                 mostraTutorial();
             }
         }

@@ -62,18 +62,25 @@ namespace Hangover.Pagine
         private async System.Threading.Tasks.Task mostraAltreInformazioniUtenteAsync()
         {
             // A private profile, or one whose block list holds the viewer's ID, only gets the
-            // notice. It returns before the loading indicator is removed, so the indicator stays.
+            // notice, in place of the loading indicator.
             if (_corrente.Privacy || _corrente.k_bloccati.Contains(App.getCorrente().ID))
             {
+                page_layout.Children.RemoveAt(page_layout.Children.Count - 1);
                 mostraAvvisoPrivacy();
                 return;
             }
             // Once this completes, the last child of page_layout is taken to be the
             // ActivityIndicator declared last in the XAML. Anything appended earlier would be
             // removed in its place.
-            await _corrente.getInformazioniFromNodiAsync();
+            Abstract.abstract_Nodo.relationshipWrapper risultato = await _corrente.getInformazioniFromNodiAsync();
             //rimuovo indicatore di caricamento
             page_layout.Children.RemoveAt(page_layout.Children.Count - 1);
+            // On a failure its error is shown and no counters or events are built.
+            if (!risultato.isSuccessFull())
+            {
+                await App.mostraErrore(risultato.message);
+                return;
+            }
             //aggiungo contatori utente 
             this.page_layout.Children.Add(factory_ProfiloUtente.Instance.generaContatori(_corrente));
 

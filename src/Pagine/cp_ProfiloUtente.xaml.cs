@@ -366,6 +366,10 @@ namespace Hangover.Pagine
             // non c'e' nessuna immagine profilo aggiornata da analizzare
             MediaFile immagine = null;
 
+            // A sheet closed by tapping outside answers null: nothing was chosen.
+            if (dove == null)
+                return;
+
             // quando lo user ha selezionato "galleria"
             if (dove.Equals(AppResources.lbl_gallery))
             {
@@ -403,12 +407,11 @@ namespace Hangover.Pagine
 
             // immagine.Path può essere uguale a null
             PersistanceStorage.PersistanceStorage.uploadObjectWrapper resultUpload = await App.getCorrente().aggiornaImmagineProfiloAsync(immagine);
+            // The indicator is dismissed whether or not the upload succeeded, and before the error
+            // is shown, so the error is not hidden behind it.
+            await App.dismissLoandingIndicator();
             if (!resultUpload.isSuccessFull())
                 await App.mostraErrore(resultUpload.message);
-
-            // The indicator is dismissed whether or not the upload succeeded, and after the error
-            // has been shown.
-            await App.dismissLoandingIndicator();
         }
 
         /// <summary>

@@ -171,12 +171,12 @@ namespace Hangover.Pagine
         }
 
         /// <summary>
-        /// isChangingPage blocks a second tap while a switch is in progress; on page 1 nothing is
-        /// shown again after the stack is cleared.
+        /// isChangingPage blocks a second tap while a switch is in progress; page 1 has no previous
+        /// step, so nothing changes there.
         /// </summary>
         public override void decrementaPagina()
         {
-            if (isChangingPage) return;
+            if (isChangingPage || paginaCorrente == 1) return;
             isChangingPage = true;
             svuotaPagina();
             if (paginaCorrente == 2)

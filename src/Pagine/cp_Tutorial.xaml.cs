@@ -266,18 +266,17 @@ namespace Hangover.Pagine
         /// </summary>
         public override void decrementaPagina()
         {
-            if (isChangingPage)
+            // Page 1 has no previous page, so nothing changes there.
+            if (isChangingPage || paginaCorrente == 1)
             {
                 return;
             }
             isChangingPage = true;
 
-            // The page is emptied before the counter is checked, so on page 1, where no branch
-            // matches, the content is removed and nothing is drawn in its place.
             svuotaPagina();
 
             // Mirrors incrementaPagina: the counter is decremented first, then the previous page
-            // is shown. Page 1 has no previous page.
+            // is shown.
             if (paginaCorrente == 2)
             {
                 paginaCorrente--;

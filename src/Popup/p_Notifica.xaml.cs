@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -37,7 +39,10 @@ namespace Hangover.Popup
             {
                 try
                 {
-                    Navigation.PopPopupAsync(true);
+                    // Only this notification is closed: not when a tap has closed it already, nor
+                    // when another popup is above it.
+                    if (PopupNavigation.Instance.PopupStack.LastOrDefault() == this)
+                        Navigation.PopPopupAsync(true);
                 }
                 catch(Exception) { }
 

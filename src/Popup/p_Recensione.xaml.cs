@@ -60,6 +60,11 @@ namespace Hangover.Popup
                     {"voto", recensione.voto.ToString()},
                     {"evento", recensione.evento.NomeEvento+" "+recensione.evento.ID}
                 });
+            else{
+                // uploadAsync has shown the error; the popup stays open to send the review again.
+                await App.dismissLoandingIndicator();
+                return;
+            }
             reviewCreated(this, new EventArgs());
             await App.dismissAllPopup();
 

@@ -16,6 +16,7 @@ namespace Hangover.Popup
 		{
 			InitializeComponent ();
             email = Email;
+            email_field.Text = email;
             impostaInterfaccia();
 		}
 

@@ -70,8 +70,8 @@ namespace Hangover.Popup
 
 
         /// <summary>
-        /// The loading indicator is pushed before the service check, and only the failed-login path
-        /// pops it. The offline and outdated-app paths return with it still open.
+        /// The loading indicator is pushed before the service check; the offline, outdated-app and
+        /// failed-login paths close it.
         /// </summary>
         async void regularLogin(object sender, EventArgs e)
         {
@@ -99,6 +99,7 @@ namespace Hangover.Popup
             // the service is offline.
             if (response.data.online == false)
             {
+                await App.dismissLoandingIndicator();
                 await App.mostraAvviso(response.data.reason);
                 return;
             }
@@ -106,6 +107,7 @@ namespace Hangover.Popup
             // In development builds an outdated app is not blocked.
             if (response.data.isAppUpdated() == false && App.DEVELOPMENT == false)
             {
+                await App.dismissLoandingIndicator();
                 await App.mostraPopupDownload();
                 return;
             }

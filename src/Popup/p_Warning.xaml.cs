@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -34,7 +35,9 @@ namespace Hangover.Popup
         private async Task dismiss()
         {
             await Task.Delay(SECONDI * 1000);
-            await Navigation.PopPopupAsync();
+            // Only this warning is closed, and only while no other popup is above it.
+            if (PopupNavigation.Instance.PopupStack.LastOrDefault() == this)
+                await Navigation.PopPopupAsync();
         }
     }
 

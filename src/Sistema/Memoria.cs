@@ -121,9 +121,8 @@ namespace Hangover.Sistema
         public void isNewLogin(String email, String password)
         {
             String[] credenziali = getCredenziali();
-            // Memory is wiped only when both email and password differ from the stored ones; a
-            // change in just one keeps it.
-            if (credenziali[0] != email && credenziali[1] != password)
+            // Memory is wiped when the email or the password differs from the stored ones.
+            if (credenziali[0] != email || credenziali[1] != password)
             {
                 pulisciMemoria();
             }
@@ -131,8 +130,8 @@ namespace Hangover.Sistema
 
         public void isLoginNewAccount(String userID)
         {
-            // Compares the raw stored text with userID.
-            if (isInMemoria(LAST_LOGGED_USER) && !caricaOggettoMemoria(LAST_LOGGED_USER).Equals(userID))
+            // The stored value is JSON text, so it is read back before comparing it with userID.
+            if (isInMemoria(LAST_LOGGED_USER) && !JsonConvert.DeserializeObject<String>(caricaOggettoMemoria(LAST_LOGGED_USER)).Equals(userID))
             {
                 pulisciMemoria();
             }
@@ -149,8 +148,8 @@ namespace Hangover.Sistema
         {
             if (isInMemoria(DOES_USER_WANT_TO_SEE_TUTORIAL))
             {
-                // The stored flag is read and discarded, so the result is always true.
-                _ = (Boolean)JsonConvert.DeserializeObject(caricaOggettoMemoria(DOES_USER_WANT_TO_SEE_TUTORIAL));
+                // With no stored flag the user wants tutorials.
+                return (Boolean)JsonConvert.DeserializeObject(caricaOggettoMemoria(DOES_USER_WANT_TO_SEE_TUTORIAL));
             }
 
             return true;
@@ -163,9 +162,9 @@ namespace Hangover.Sistema
 
         public Boolean hasUserSeenTutorialonPage(ContentPage tutorialPage)
         {
-            Boolean hasSeen = true;
+            Boolean hasSeen = false;
             // One flag per page type, e.g. "has_user_seen" + "HomePage"; with no stored flag the
-            // page counts as already seen.
+            // page counts as not seen yet.
             String storageKey = HAS_USER_SEEN + tutorialPage.GetType().Name;
             if (isInMemoria(storageKey))
             {

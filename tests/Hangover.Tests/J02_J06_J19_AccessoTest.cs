@@ -35,6 +35,43 @@ namespace Hangover.Tests
 			await Errore(telefono, "Nessun account con questa email");
 		}
 
+		// With the service offline, its reason is shown and the loading indicator closed (login and
+		// anonymous entry).
+		[Fact]
+		public async Task J02_J03_ServizioNonDisponibile_AvvisoEPaginaUtilizzabile()
+		{
+			using var telefono = await Ambiente.Avvia();
+			await new HttpClient().PatchAsync(URL + "StatoServizio.json", new StringContent("{\"online\":false,\"reason\":\"Servizio in manutenzione\"}"));
+			try
+			{
+				await telefono.Tocca("<Accedi>");
+				await telefono.Tocca("campo \"Email\"", "mario.rossi@example.com");
+				await telefono.Tocca("campo \"Password\"", "hangover1");
+				await telefono.Tocca("<Login>");
+				await Errore(telefono, "Servizio in manutenzione");
+				Assert.StartsWith("== p_RegularLogin", telefono.Schermo());
+				await telefono.Tocca("<X>");
+				await telefono.Tocca("<Entra senza registrarti>");
+				await Errore(telefono, "Servizio in manutenzione");
+				Assert.StartsWith("== cp_LoginPage", telefono.Schermo());
+			}
+			finally
+			{
+				await new HttpClient().PatchAsync(URL + "StatoServizio.json", new StringContent("{\"online\":true,\"reason\":\"\"}"));
+			}
+		}
+
+		[Fact]
+		public void J02_AltroAccountConLaStessaPassword_PulisceLaMemoria()
+		{
+			var memoria = Sistema.Memoria.Instance;
+			Environment.SetEnvironmentVariable("HANGOVER_DEVICE", System.IO.Directory.CreateTempSubdirectory("hangover-test").FullName);
+			memoria.setCredenziali("mario.rossi@example.com", "comune1");
+			memoria.salvaOggettoMemoria(Sistema.Memoria.HAS_USER_SEEN + "cp_EventView", true);
+			memoria.isNewLogin("giulia.bianchi@example.com", "comune1");
+			Assert.False(memoria.isInMemoria(Sistema.Memoria.HAS_USER_SEEN + "cp_EventView"));
+		}
+
 		[Fact]
 		public async Task J03_Anonimo_ApreIlMenu_LeSchedeConAccountApronoLaPaginaDiRegistrazione()
 		{
@@ -129,6 +166,8 @@ namespace Hangover.Tests
 		{
 			using var telefono = await Ambiente.Avvia();
 			await telefono.Tocca("Registrati>");
+			// Back on the first step changes nothing.
+			telefono.SulTelefono(() => ((Pagine.cp_Registrazione)((Xamarin.Forms.NavigationPage)App.mainPage).CurrentPage).decrementaPagina());
 			await telefono.Tocca("<Avanti>");
 			await Errore(telefono, "Inserisci il nome");
 			string email = "anna." + Guid.NewGuid().ToString("N") + "@example.com";

@@ -73,5 +73,34 @@ namespace Hangover.Tests
 				Hangover.Facebook.Facebook.Instance.eseguiLogout();
 			}
 		}
+
+		[Fact]
+		public async Task SceltaChiusaToccandoFuori_FacebookSenzaFoto_ErroreEPaginaUtilizzabile()
+		{
+			Environment.SetEnvironmentVariable("HANGOVER_FACEBOOK", "{\"id\":\"1020304050\",\"first_name\":\"Paolo\",\"last_name\":\"Esposito\",\"email\":\"paolo.esposito@example.com\",\"gender\":\"male\"}");
+			try
+			{
+				using var telefono = await AccediConFacebook();
+				await telefono.Tocca("scheda Profilo");
+				// A sheet closed by tapping outside answers null.
+				var profilo = telefono.SulTelefono(() => (Pagine.cp_ProfiloUtente)((Xamarin.Forms.NavigationPage)App.menu.CurrentPage).CurrentPage);
+				await telefono.SulTelefono(() => profilo.gestisciCambiamentoImmagineProfilo(null));
+				await telefono.Tocca("barra <Impostazioni");
+				var impostazioni = telefono.SulTelefono(() => (Pagine.cp_Impostazioni)((Xamarin.Forms.NavigationPage)App.menu.CurrentPage).CurrentPage);
+				await telefono.SulTelefono(() => impostazioni.gestisciCambiamentoImmagineProfilo(null));
+				await telefono.Tocca("Immagine profilo");
+				await telefono.Esegui("Facebook");
+				Assert.Contains("Nessun dato disponibile", telefono.Schermo());
+				await telefono.Esegui("ok");
+				Assert.StartsWith("== TabbedMenu", telefono.Schermo());
+				Assert.DoesNotContain("p_Loading_indicator", telefono.Schermo());
+				Assert.Empty(telefono.Errori);
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("HANGOVER_FACEBOOK", null);
+				Hangover.Facebook.Facebook.Instance.eseguiLogout();
+			}
+		}
 	}
 }

@@ -8,9 +8,11 @@ namespace Hangover.Tests
 {
 	public class J23_TutorialTest
 	{
-		static async Task<Host.Telefono> PrimoAccesso(string posizione)
+		static async Task<Host.Telefono> PrimoAccesso(string posizione, System.Action memoria = null)
 		{
 			var telefono = await Ambiente.Avvia(posizione, primoAvvio: true);
+			if (memoria != null)
+				telefono.SulTelefono(memoria);
 			await telefono.Tocca("<Accedi>");
 			await telefono.Tocca("Email", "giulia.bianchi@example.com");
 			await telefono.Tocca("Password", "hangover2");
@@ -33,6 +35,8 @@ namespace Hangover.Tests
 
 			using var telefono = await PrimoAccesso("41.9,12.5");
 			Assert.Contains("== cp_Tutorial ==", telefono.Schermo());
+			// Back on the first page changes nothing.
+			telefono.SulTelefono(() => ((Pagine.cp_Tutorial)App.mainPage.Navigation.ModalStack.Last()).decrementaPagina());
 			await telefono.Tocca("<Avanti>");
 			Assert.Contains("tutorial_slider", telefono.Schermo());
 
@@ -57,6 +61,40 @@ namespace Hangover.Tests
 			{
 				await telefono.SulTelefono(() => Instance.eliminaOggettoAsync("LocaliPreferiti/uidGiuliaBianchi/locVillaFrascati"));
 			}
+		}
+
+		[Fact]
+		public async Task TutorialDisattivato_OGiaVistoDallaStessaUtente_NonSiApre()
+		{
+			using (var disattivato = await PrimoAccesso("41.9,12.5", () => Sistema.Memoria.Instance.deactivateAllTutorials()))
+				Assert.StartsWith("== TabbedMenu", disattivato.Schermo());
+			using var giaVisto = await PrimoAccesso("41.9,12.5", () =>
+			{
+				Sistema.Memoria.Instance.salvaOggettoMemoria(Sistema.Memoria.LAST_LOGGED_USER, "uidGiuliaBianchi");
+				Sistema.Memoria.Instance.salvaOggettoMemoria(Sistema.Memoria.HAS_USER_SEEN + "cp_EventView", true);
+			});
+			Assert.StartsWith("== TabbedMenu", giaVisto.Schermo());
+		}
+
+		class PaginaConTutorial : Pagine.cp_PaginaTutorial
+		{
+			public int mostrato;
+			public override void mostraTutorial() => mostrato++;
+		}
+
+		[Fact]
+		public async Task PaginaConTutorial_LoMostraAllaPrimaApparizione()
+		{
+			using var telefono = await Ambiente.Avvia();
+			var pagina = telefono.SulTelefono(() => new PaginaConTutorial());
+			for (int volta = 0; volta < 2; volta++)
+			{
+				await telefono.SulTelefono(() => App.mainPage.Navigation.PushModalAsync(pagina));
+				await telefono.Attendi();
+				await telefono.SulTelefono(() => App.mainPage.Navigation.PopModalAsync());
+				await telefono.Attendi();
+			}
+			Assert.Equal(1, pagina.mostrato);
 		}
 	}
 }

@@ -22,5 +22,19 @@ namespace Hangover.Tests
 			Assert.Contains("== cp_PaginaEvento: Techno di Natale", schermo);
 			Assert.Empty(telefono.Errori);
 		}
+
+		// Each notification closes itself after four seconds, not the one that came after it.
+		[Fact]
+		public async Task J24_DueNotifiche_LaPrimaNonChiudeLaSeconda()
+		{
+			using var telefono = await Ambiente.Accedi();
+			var arrivo = System.Diagnostics.Stopwatch.StartNew();
+			await telefono.Esegui("n evento evTechnoNatale Prima | Prima notifica");
+			await Task.Delay(System.Math.Max(0, 2500 - (int)arrivo.ElapsedMilliseconds));
+			await telefono.Esegui("n evento evTechnoNatale Seconda | Seconda notifica");
+			await Task.Delay(System.Math.Max(0, 5000 - (int)arrivo.ElapsedMilliseconds));
+			await telefono.Attendi();
+			Assert.Contains("Seconda notifica", telefono.Schermo());
+		}
 	}
 }
