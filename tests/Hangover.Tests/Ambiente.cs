@@ -3,7 +3,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Net.Http.Json;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Host;
 using Microsoft.AspNetCore.Builder;
@@ -48,6 +51,22 @@ namespace Hangover.Tests
 		// The user as stored on the server, read through the app's data layer.
 		public static async Task<Model.Utente> Leggi(Telefono telefono, string uid) =>
 			(await telefono.SulTelefono(() => PersistanceStorage.PersistanceStorage.Instance.getUtentiFromIdAsync(new List<string> { uid }))).getUtenti()[0];
+
+		// A copy of a seeded venue and of one of its events, moved to lat,lon where no other event is near.
+		public static async Task CopiaEvento(HttpClient http, string daLocale, string daEvento, string locale, string evento, string nome, double lat, double lon, Action<JsonNode> cambia = null)
+		{
+			var nodoLocale = JsonNode.Parse(await http.GetStringAsync("Locale/" + daLocale + ".json"));
+			nodoLocale["Latitudine"] = lat;
+			nodoLocale["Longitudine"] = lon;
+			await http.PutAsJsonAsync("Locale/" + locale + ".json", nodoLocale);
+			var nodoEvento = JsonNode.Parse(await http.GetStringAsync("Evento/" + daEvento + ".json"));
+			nodoEvento["NomeEvento"] = nome;
+			nodoEvento["Locale"] = locale;
+			nodoEvento["Lat"] = lat;
+			nodoEvento["Long"] = lon;
+			cambia?.Invoke(nodoEvento);
+			await http.PutAsJsonAsync("Evento/" + evento + ".json", nodoEvento);
+		}
 
 		public static async Task<Telefono> Accedi(string email = "mario.rossi@example.com", string password = "hangover1", string posizione = "41.9,12.5")
 		{

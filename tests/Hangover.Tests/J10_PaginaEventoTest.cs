@@ -1,7 +1,6 @@
 using System;
 using System.Net.Http;
 using System.Net.Http.Json;
-using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Xunit;
 using static Hangover.PersistanceStorage.PersistanceStorage;
@@ -46,16 +45,7 @@ namespace Hangover.Tests
 			long adesso = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), giorno = 86400000;
 			using (var http = new HttpClient { BaseAddress = new Uri(URL) })
 			{
-				var nodoLocale = JsonNode.Parse(await http.GetStringAsync("Locale/locNotteRomana.json"));
-				nodoLocale["Latitudine"] = 38.1;
-				nodoLocale["Longitudine"] = 13.36;
-				await http.PutAsJsonAsync("Locale/" + locale + ".json", nodoLocale);
-				var nodoEvento = JsonNode.Parse(await http.GetStringAsync("Evento/evTechnoNatale.json"));
-				nodoEvento["NomeEvento"] = "Serata dei prezzi";
-				nodoEvento["Locale"] = locale;
-				nodoEvento["Lat"] = 38.1;
-				nodoEvento["Long"] = 13.36;
-				await http.PutAsJsonAsync("Evento/" + evento + ".json", nodoEvento);
+				await Ambiente.CopiaEvento(http, "locNotteRomana", "evTechnoNatale", locale, evento, "Serata dei prezzi", 38.1, 13.36);
 				await http.PutAsJsonAsync("Prezzo/" + evento + ".json", new
 				{
 					prz1 = new { inizioValiditaMaschio = adesso - giorno, fineValiditaMaschio = adesso + 3 * giorno, inizioValiditaFemmina = adesso - giorno, fineValiditaFemmina = adesso + 10 * giorno + giorno / 2, prezzoMaschio = 15, prezzoFemmina = 12 },

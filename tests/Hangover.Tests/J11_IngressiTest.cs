@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Json;
-using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Xunit;
@@ -73,18 +72,11 @@ namespace Hangover.Tests
 			string evento = "evProva" + altro, locale = "locProva" + altro;
 			using (var http = new HttpClient { BaseAddress = new Uri(URL) })
 			{
-				var nodoLocale = JsonNode.Parse(await http.GetStringAsync("Locale/locMagazzino21.json"));
-				nodoLocale["Latitudine"] = 37.5;
-				nodoLocale["Longitudine"] = 15.09;
-				await http.PutAsJsonAsync("Locale/" + locale + ".json", nodoLocale);
-				var nodoEvento = JsonNode.Parse(await http.GetStringAsync("Evento/evJazzMagazzino.json"));
-				nodoEvento["NomeEvento"] = "Serata di prova";
-				nodoEvento["Locale"] = locale;
-				nodoEvento["Lat"] = 37.5;
-				nodoEvento["Long"] = 15.09;
-				nodoEvento["Tipo"] = "Speciale";
-				nodoEvento["NumeroPrevendite"] = 0;
-				await http.PutAsJsonAsync("Evento/" + evento + ".json", nodoEvento);
+				await Ambiente.CopiaEvento(http, "locMagazzino21", "evJazzMagazzino", locale, evento, "Serata di prova", 37.5, 15.09, nodoEvento =>
+				{
+					nodoEvento["Tipo"] = "Speciale";
+					nodoEvento["NumeroPrevendite"] = 0;
+				});
 				await http.PutAsJsonAsync("Speciale/" + evento + ".json", new
 				{
 					spPieno = new { contenuto = "Tavolo pieno", numero = 1, prezzo = 50, prenotabile = true },

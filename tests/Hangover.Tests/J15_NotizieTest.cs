@@ -11,9 +11,12 @@ namespace Hangover.Tests
 		{
 			var (email, uid) = await NuovoUtente.Crea("Femmina");
 			await Instance.caricaOggettoAsync("Notizie/" + uid + "/n1", new { Tipo = "ContenutoPiaciuto", IDUtente = "uidMarioRossi", data = 1793698200000 });
+			// A new-event notification stored without its event shows the "not recognised" text.
+			await Instance.caricaOggettoAsync("Notizie/" + uid + "/n0", new { Tipo = "NuovoEvento", IDLocale = "locNotteRomana", data = 1793600000000 });
 			using var telefono = await Ambiente.Accedi(email, NuovoUtente.Password);
 			await telefono.Tocca("scheda Notizie");
 			Assert.Contains("<b>Mario Rossi</b>", telefono.Schermo());
+			Assert.Contains("Notifica non riconosciuta.", telefono.Schermo());
 			await telefono.Tocca("piace il tuo contenuto");
 			Assert.Contains("== cp_ProfiloAltroUtente: Mario Rossi", telefono.Schermo());
 			await telefono.Esegui("b");

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Xunit;
-using static Hangover.PersistanceStorage.PersistanceStorage;
 
 namespace Hangover.Tests
 {
@@ -21,18 +20,6 @@ namespace Hangover.Tests
 			schermo = telefono.Schermo();
 			Assert.DoesNotContain("p_Notifica", schermo);
 			Assert.Contains("== cp_PaginaEvento: Techno di Natale", schermo);
-			Assert.Empty(telefono.Errori);
-		}
-
-		// A new-event notification stored without its event shows the "not recognised" text.
-		[Fact]
-		public async Task J24_NuovoEventoSenzaEvento_NotificaNonRiconosciuta()
-		{
-			var (email, uid) = await NuovoUtente.Crea("Maschio");
-			await Instance.caricaOggettoAsync("Notizie/" + uid + "/notSenzaEvento", new { Tipo = "NuovoEvento", IDLocale = "locNotteRomana", data = 1796900400000 });
-			using var telefono = await Ambiente.Accedi(email, NuovoUtente.Password);
-			await telefono.Tocca("scheda Notizie");
-			Assert.Contains("Notifica non riconosciuta.", telefono.Schermo());
 			Assert.Empty(telefono.Errori);
 		}
 
