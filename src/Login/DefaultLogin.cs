@@ -34,10 +34,10 @@ namespace Hangover.Login
 				// identificaUtente later returns null.
 				PersistanceStorage.PersistanceStorage.Instance.sessione = sessione;
 				PersistanceStorage.PersistanceStorage.FirebaseToken = 
-					Task.FromResult<String>(((FirebaseAuth)(PersistanceStorage.PersistanceStorage.Instance.sessione)).FirebaseToken);
+					Task.FromResult<String>(PersistanceStorage.PersistanceStorage.Instance.sessione.FirebaseToken);
 
 				// If identificaUtente returns null, it has already shown why.
-				da_ritornare = await identificaUtente(((FirebaseAuth)(PersistanceStorage.PersistanceStorage.Instance.sessione)).User.LocalId);
+				da_ritornare = await identificaUtente(PersistanceStorage.PersistanceStorage.Instance.sessione.User.LocalId);
 				if (da_ritornare == null)
 					return null;
 				//Questa linea determina se per l'account che ho appena fatto l'accesso è la prima volta.
