@@ -93,8 +93,7 @@ namespace Hangover.Sistema
         {
             if (isInMemoria(nome))
             {
-                String testo = CrossSettings.Current.GetValueOrDefault(nome, null);
-                return testo;
+                return CrossSettings.Current.GetValueOrDefault(nome, null);
             }
             else
             {

@@ -341,7 +341,6 @@ namespace Hangover.Sistema
         {
             Image image = immagineDaStream(input);
 
-            Double H = image.Height;
             Double W = image.Width;
             if (W >= 3500)
             {
