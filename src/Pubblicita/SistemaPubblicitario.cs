@@ -74,11 +74,11 @@ namespace Hangover.Pubblicita
         {
             List<Evento> result = new List<Evento>();
 
-            foreach (var obj in lista)
+            foreach (var riga in lista)
             {
-                if(obj.evento != null)
+                if(riga.evento != null)
                 {
-                    result.Add(obj.evento);
+                    result.Add(riga.evento);
                 }
             }
 
