@@ -20,10 +20,10 @@ namespace Hangover.Login
             try
             {
                 var providerAuth = new FirebaseAuthProvider(new FirebaseConfig(PersistanceStorage.PersistanceStorage.APIKEY));
-                var existingTokenAuthLink = await providerAuth.SignInAnonymouslyAsync();
+                var authLink = await providerAuth.SignInAnonymouslyAsync();
 
                 //Settaggio dati
-                PersistanceStorage.PersistanceStorage.Instance.sessione = existingTokenAuthLink;
+                PersistanceStorage.PersistanceStorage.Instance.sessione = authLink;
                 // Publishes the token as an already-completed task, so anything awaiting
                 // FirebaseToken receives it at once.
                 PersistanceStorage.PersistanceStorage.FirebaseToken = Task.FromResult(PersistanceStorage.PersistanceStorage.Instance.sessione.FirebaseToken);

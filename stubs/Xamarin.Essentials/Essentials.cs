@@ -43,9 +43,9 @@ namespace Xamarin.Essentials
         public static bool Remove(string key)
         {
             string path = Percorso(key);
-            bool c = File.Exists(path);
+            bool esisteva = File.Exists(path);
             File.Delete(path);
-            return c;
+            return esisteva;
         }
     }
 
