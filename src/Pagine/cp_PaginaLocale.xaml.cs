@@ -119,10 +119,10 @@ namespace Hangover.Pagine
                 // is showing.
                 recognizer.Tapped += async (object sender, EventArgs e) =>
                 {
-                    Evento wrapper1 = (sender as CarouselView).CurrentItem as Evento;
-                    if (wrapper1 != null)
+                    Evento evento = (sender as CarouselView).CurrentItem as Evento;
+                    if (evento != null)
                     {
-                        await Navigation.PushAsync(new cp_PaginaEvento(wrapper1));
+                        await Navigation.PushAsync(new cp_PaginaEvento(evento));
                     }
                 };
                 carouselSubtitle.carousel.GestureRecognizers.Add(recognizer);

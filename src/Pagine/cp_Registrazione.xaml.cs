@@ -92,11 +92,11 @@ namespace Hangover.Pagine
             }
             else
             {
-                var temp = await nuovo.registraAsync(Utente.registrationService.facebook);
-                if (!temp.isSuccessFull())
+                var result = await nuovo.registraAsync(Utente.registrationService.facebook);
+                if (!result.isSuccessFull())
                 {
                     //Mostra il relativo errore
-                    await App.mostraErrore(temp.message);
+                    await App.mostraErrore(result.message);
                     await Navigation.PopPopupAsync();
                     return;
                 }
