@@ -147,7 +147,7 @@ namespace Hangover.Menu
             {
                 new NavigationPage (new cp_EventView())
                 {
-                    Icon = (FileImageSource) "Eventi.png",
+                    Icon = "Eventi.png",
                     Title = AppResources.lbl_menu_events,
                     BarBackgroundColor = Color.White,
                     BarTextColor = Color.FromHex("#FF7F00"),
@@ -156,7 +156,7 @@ namespace Hangover.Menu
 
                 new NavigationPage (new cp_Cerca())
                 {
-                    Icon = (FileImageSource) "Search.png",
+                    Icon = "Search.png",
                     Title = AppResources.lbl_menu_search,
                     BarBackgroundColor = Color.White,
                     BarTextColor = Color.FromHex("#FF7F00")
@@ -164,7 +164,7 @@ namespace Hangover.Menu
                 ,
                 new NavigationPage (new cp_PaginaBiglietti(utente))
                 {
-                    Icon = (FileImageSource) "Pr.png",
+                    Icon = "Pr.png",
                     Title = AppResources.lbl_menu_tickets,
                     BarBackgroundColor = Color.White,
                     BarTextColor = Color.FromHex("#FF7F00")
@@ -172,7 +172,7 @@ namespace Hangover.Menu
                 ,
                 new NavigationPage (new cp_Notizie(utente))
                 {
-                    Icon = (FileImageSource) "Notizie.png",
+                    Icon = "Notizie.png",
                     Title = AppResources.lbl_menu_news,
                     BarBackgroundColor = Color.White,
                     BarTextColor = Color.FromHex("#FF7F00")
@@ -180,7 +180,7 @@ namespace Hangover.Menu
                 ,
                 new NavigationPage (new cp_ProfiloUtente())
                 {
-                    Icon = (FileImageSource) "ic_action_account_circle.png",
+                    Icon = "ic_action_account_circle.png",
                     Title = AppResources.lbl_menu_profile,
                     BarBackgroundColor = Color.White,
                     BarTextColor = Color.FromHex("#FF7F00")

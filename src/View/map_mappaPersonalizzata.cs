@@ -36,7 +36,7 @@ namespace Hangover.View
                 foreach (view_PinHangover pin in datasource)
                 {
                     pin.MarkerClicked += (sender, e) => gestisciSelezionePin(pin.padre);
-                    Pins.Add((Pin)pin);
+                    Pins.Add(pin);
                 }
             }
             catch (Exception)

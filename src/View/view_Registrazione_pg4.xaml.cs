@@ -87,7 +87,7 @@ namespace Hangover.View
             // Acceptance is one-way: tapping again keeps it true, and nothing on this page sets it
             // back to false.
             termini_accettati = true;
-            btn_termini.Image = (FileImageSource)"Tick.png";
+            btn_termini.Image = "Tick.png";
         }
 
         //Mostro i termini
