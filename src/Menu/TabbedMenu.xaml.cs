@@ -143,7 +143,7 @@ namespace Hangover.Menu
         private void generaMenu(Utente utente)
         {
             // The order of this list sets the tab indexes the other methods use.
-            var listaTemp = new List<NavigationPage>
+            pagine = new List<NavigationPage>
             {
                 new NavigationPage (new cp_EventView())
                 {
@@ -186,8 +186,6 @@ namespace Hangover.Menu
                     BarTextColor = Color.FromHex("#FF7F00")
                 },
             };
-
-            pagine = listaTemp;
 
             // Must run after pagine is replaced, because it adds the tabs from that list.
             aggiungiPagineMenu();
