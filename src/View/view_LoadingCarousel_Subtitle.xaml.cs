@@ -49,7 +49,7 @@ namespace Hangover.View
         private StackLayout generaStackLabel(string Titolo)
         {
 
-            StackLayout StackPagina = new StackLayout
+            StackLayout stack_titolo = new StackLayout
             {
                 BackgroundColor = Color.White,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
@@ -67,8 +67,8 @@ namespace Hangover.View
             };
 
 
-            StackPagina.Children.Add(lbl_titolo);
-            return StackPagina;
+            stack_titolo.Children.Add(lbl_titolo);
+            return stack_titolo;
         }
     }
 }

@@ -19,8 +19,8 @@ namespace Hangover.View
 
         void gestisciSwitch(Object sender, ToggledEventArgs e)
         {
-            Switch sliderRanking = (Switch)sender;
-            if (sliderRanking.IsToggled)
+            Switch interruttore = (Switch)sender;
+            if (interruttore.IsToggled)
             {
                 picker_data.IsVisible = true;
                 lbl_day.TextColor = Color.FromHex("#FF7F00");

@@ -105,27 +105,23 @@ namespace Hangover.View
             }
         }
 
-        /// <summary>
-        /// The local regione holds the selected item of whichever picker fired, so for the city
-        /// picker it is a city name.
-        /// </summary>
         private void pickerVariati(object sender, EventArgs e)
         {
             view_Autosuggestion picker = sender as view_Autosuggestion;
-            string regione = picker.selectedItem;
+            string selezionato = picker.selectedItem;
 
             switch (picker.AutomationId)
             {
                 case "picker_regioni":
-                    wrapper.regione = regione;
+                    wrapper.regione = selezionato;
                     // The city list is rebuilt from the region found by its name, and the city
                     // picker is emptied so a city from the old region can't stay selected.
-                    picker_province.itemSource = Mappamondo.Mappamondo.Instance.getCittaToString(Mappamondo.Mappamondo.Instance.regioneDaNome(regione));
+                    picker_province.itemSource = Mappamondo.Mappamondo.Instance.getCittaToString(Mappamondo.Mappamondo.Instance.regioneDaNome(selezionato));
                     picker_province.emptySelection();
                     wrapper.città = null;
                     break;
                 case "picker_citta":
-                    wrapper.città = regione;
+                    wrapper.città = selezionato;
                     break;
             }
 
