@@ -143,11 +143,11 @@ namespace Hangover.Menu
         private void generaMenu(Utente utente)
         {
             // The order of this list sets the tab indexes the other methods use.
-            var listaTemp = new List<NavigationPage>
+            pagine = new List<NavigationPage>
             {
                 new NavigationPage (new cp_EventView())
                 {
-                    Icon = (FileImageSource) "Eventi.png",
+                    Icon = "Eventi.png",
                     Title = AppResources.lbl_menu_events,
                     BarBackgroundColor = Color.White,
                     BarTextColor = Color.FromHex("#FF7F00"),
@@ -156,7 +156,7 @@ namespace Hangover.Menu
 
                 new NavigationPage (new cp_Cerca())
                 {
-                    Icon = (FileImageSource) "Search.png",
+                    Icon = "Search.png",
                     Title = AppResources.lbl_menu_search,
                     BarBackgroundColor = Color.White,
                     BarTextColor = Color.FromHex("#FF7F00")
@@ -164,7 +164,7 @@ namespace Hangover.Menu
                 ,
                 new NavigationPage (new cp_PaginaBiglietti(utente))
                 {
-                    Icon = (FileImageSource) "Pr.png",
+                    Icon = "Pr.png",
                     Title = AppResources.lbl_menu_tickets,
                     BarBackgroundColor = Color.White,
                     BarTextColor = Color.FromHex("#FF7F00")
@@ -172,7 +172,7 @@ namespace Hangover.Menu
                 ,
                 new NavigationPage (new cp_Notizie(utente))
                 {
-                    Icon = (FileImageSource) "Notizie.png",
+                    Icon = "Notizie.png",
                     Title = AppResources.lbl_menu_news,
                     BarBackgroundColor = Color.White,
                     BarTextColor = Color.FromHex("#FF7F00")
@@ -180,14 +180,12 @@ namespace Hangover.Menu
                 ,
                 new NavigationPage (new cp_ProfiloUtente())
                 {
-                    Icon = (FileImageSource) "ic_action_account_circle.png",
+                    Icon = "ic_action_account_circle.png",
                     Title = AppResources.lbl_menu_profile,
                     BarBackgroundColor = Color.White,
                     BarTextColor = Color.FromHex("#FF7F00")
                 },
             };
-
-            pagine = listaTemp;
 
             // Must run after pagine is replaced, because it adds the tabs from that list.
             aggiungiPagineMenu();
