@@ -87,14 +87,14 @@ namespace Hangover.Factory
             }
             else
             {
-                var stack1 = new Label
+                var labelPrezzo = new Label
                 {
                     Text = prezzo.ToString() + " Euro",
                     TextColor = Color.Gray,
                     FontSize = 20,  
                     HorizontalTextAlignment = TextAlignment.Center
                 };
-                stack.Children.Add(stack1);
+                stack.Children.Add(labelPrezzo);
               
                 return stack;
             }

@@ -73,13 +73,13 @@ namespace Hangover.Factory
             // the change.
             _nome.TextChanged += (sender, e) =>
             {
-                Entry job = (Entry) sender;
-                user.Nome = job.Text;
+                Entry entry = (Entry) sender;
+                user.Nome = entry.Text;
             };
             _cognome.TextChanged += (sender, e) =>
             {
-                Entry job = (Entry) sender;
-                user.Cognome = job.Text;
+                Entry entry = (Entry) sender;
+                user.Cognome = entry.Text;
             };
 
             input.stack_pagina_out.Children.Add(_nome);
@@ -102,9 +102,9 @@ namespace Hangover.Factory
                 // region and city, which are stored together.
                 MappaItalia.entrySelected += (sender, e) =>
                 {
-                    var obj = sender as view_mappamondo.selectionWrapper;
-                    user.Regione = obj.regione;
-                    user.Citta = obj.città;
+                    var selezione = sender as view_mappamondo.selectionWrapper;
+                    user.Regione = selezione.regione;
+                    user.Citta = selezione.città;
                 };
                 input.stack_pagina_out.Children.Add(MappaItalia);
             }
@@ -131,8 +131,8 @@ namespace Hangover.Factory
 
             _telefono.TextChanged += (sender, e) =>
             {
-                Entry job = (Entry) sender;
-                user.Cellulare = job.Text;
+                Entry entry = (Entry) sender;
+                user.Cellulare = entry.Text;
             };
 
             input.stack_pagina_out.Children.Add(_telefono);
