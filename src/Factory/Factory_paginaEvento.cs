@@ -441,7 +441,7 @@ namespace Hangover.Factory
                 // Commas are replaced with dots because ToString uses the current culture, which
                 // may print 45,46 instead of 45.46. The venue name is URL-encoded, as the address
                 // is in the Apple Maps branch.
-                if (Device.RuntimePlatform == "Android")
+                if (Device.RuntimePlatform == Device.Android)
                     Device.OpenUri(new Uri("http://maps.google.com/maps?q=" + evento.latitude.ToString().Replace(",", ".") + "," + evento.longitude.ToString().Replace(",", ".") + "(" + Uri.EscapeDataString(evento.localeAssociato.Nome) + ")&z=15"));
                 else
                     Device.OpenUri(new Uri(String.Format("http://maps.apple.com/?q={0}", System.Net.WebUtility.UrlEncode(evento.localeAssociato.Indirizzo + " " + evento.localeAssociato.Città))));
