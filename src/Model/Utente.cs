@@ -761,39 +761,39 @@ namespace Hangover.Model
                 return new authenticationWrapper() { code = "500", shouldUpdateApp = true, message = AppResources.lbl_not_updated };
             }
 
-            authenticationWrapper wrapper1 = await Hangover.PersistanceStorage.PersistanceStorage.Instance.creaCredenzialiUtenteAsync(email, password);
+            authenticationWrapper credenzialiWrapper = await Hangover.PersistanceStorage.PersistanceStorage.Instance.creaCredenzialiUtenteAsync(email, password);
 
-            if (!wrapper1.isSuccessFull())
+            if (!credenzialiWrapper.isSuccessFull())
             {
-                return new authenticationWrapper() { code = "500", message = wrapper1.message };
+                return new authenticationWrapper() { code = "500", message = credenzialiWrapper.message };
             }
 
-            ID = wrapper1.userID;
+            ID = credenzialiWrapper.userID;
 
             string utente = JsonConvert.SerializeObject(new Dictionary<string, object>()
                     {
                         { ID, new wrapperUtente(this) }
                     });
 
-            utentiWrapper wrapper3 = await Hangover.PersistanceStorage.PersistanceStorage.Instance.postUtenteAsync(utente);
+            utentiWrapper profiloWrapper = await Hangover.PersistanceStorage.PersistanceStorage.Instance.postUtenteAsync(utente);
 
-            if (!wrapper3.isSuccessFull())
+            if (!profiloWrapper.isSuccessFull())
             {
-                return new authenticationWrapper() { code = "500", message = wrapper3.message };
+                return new authenticationWrapper() { code = "500", message = profiloWrapper.message };
             }
 
             // Saved before the status request. A failure after this point returns 500 but leaves
             // the account, the profile and the stored credentials in place.
             Memoria.Instance.setCredenziali(email, password);
 
-            userstatusWrapper wrapper2 = await Hangover.PersistanceStorage.PersistanceStorage.Instance.getUserStatus();
+            userstatusWrapper livelliWrapper = await Hangover.PersistanceStorage.PersistanceStorage.Instance.getUserStatus();
 
-            if (!wrapper2.isSuccessFull())
+            if (!livelliWrapper.isSuccessFull())
             {
-                return new authenticationWrapper() { code = "500", message = wrapper2.message };
+                return new authenticationWrapper() { code = "500", message = livelliWrapper.message };
             }
 
-            statusDB = new statusWrapper(wrapper2.data, this);
+            statusDB = new statusWrapper(livelliWrapper.data, this);
             Hangover.PersistanceStorage.PersistanceStorage.Instance.generaEvento("utenteRegistrato", new Dictionary<string, string>()
                 {
                     { "userID", ID },
@@ -835,10 +835,10 @@ namespace Hangover.Model
 
             if(service == registrationService.facebook)
             {
-                Facebook.Facebook.signInWrapper wrapper1 = await Facebook.Facebook.Instance.signUp(Facebook.Facebook.Instance.fb_token.token);
-                if (!wrapper1.isSuccessFull())
+                Facebook.Facebook.signInWrapper signUpWrapper = await Facebook.Facebook.Instance.signUp(Facebook.Facebook.Instance.fb_token.token);
+                if (!signUpWrapper.isSuccessFull())
                 {
-                    return new authenticationWrapper() { code = "500", message = wrapper1.message };
+                    return new authenticationWrapper() { code = "500", message = signUpWrapper.message };
                 }
                 ID = Hangover.PersistanceStorage.PersistanceStorage.Instance.sessione.User.LocalId;
             }
@@ -860,20 +860,20 @@ namespace Hangover.Model
                         { ID, new wrapperUtente(this) }
                     });
 
-            utentiWrapper wrapper3 = await Hangover.PersistanceStorage.PersistanceStorage.Instance.postUtenteAsync(utente);
+            utentiWrapper profiloWrapper = await Hangover.PersistanceStorage.PersistanceStorage.Instance.postUtenteAsync(utente);
 
-            if (!wrapper3.isSuccessFull())
+            if (!profiloWrapper.isSuccessFull())
             {
-                return new authenticationWrapper() { code = "500", message = wrapper3.message };
+                return new authenticationWrapper() { code = "500", message = profiloWrapper.message };
             }
 
-            userstatusWrapper wrapper2 = await Hangover.PersistanceStorage.PersistanceStorage.Instance.getUserStatus();
-            if (!wrapper2.isSuccessFull())
+            userstatusWrapper livelliWrapper = await Hangover.PersistanceStorage.PersistanceStorage.Instance.getUserStatus();
+            if (!livelliWrapper.isSuccessFull())
             {
-                return new authenticationWrapper() { code = "500", message = wrapper2.message };
+                return new authenticationWrapper() { code = "500", message = livelliWrapper.message };
             }
 
-            statusDB = new statusWrapper(wrapper2.data, this);
+            statusDB = new statusWrapper(livelliWrapper.data, this);
             Hangover.PersistanceStorage.PersistanceStorage.Instance.generaEvento("utenteRegistrato", new Dictionary<string, string>()
                 {
                     { "userID", ID },
@@ -1175,8 +1175,8 @@ namespace Hangover.Model
                         {ID, new wrapperUtente(utente) }
                     });
 
-            utentiWrapper wrapper1 = await Hangover.PersistanceStorage.PersistanceStorage.Instance.updateUtenteAsync(user);
-            if (wrapper1.isSuccessFull())
+            utentiWrapper profiloWrapper = await Hangover.PersistanceStorage.PersistanceStorage.Instance.updateUtenteAsync(user);
+            if (profiloWrapper.isSuccessFull())
             {
                 Nome = utente.Nome;
                 Cognome = utente.Cognome;
@@ -1192,8 +1192,8 @@ namespace Hangover.Model
 
             return new uploadObjectWrapper()
             {
-                code = wrapper1.code,
-                message = wrapper1.message
+                code = profiloWrapper.code,
+                message = profiloWrapper.message
             };
 
         }
