@@ -87,8 +87,7 @@ namespace Hangover {
         }
 
         public static string getCurrentSystemVersion() {
-            var version = VersionTracking.CurrentVersion;
-            return version;
+            return VersionTracking.CurrentVersion;
         }
 
         public async static Task mostraPopupDownload() {

@@ -221,8 +221,7 @@ namespace Hangover.Model
                 // returned, which callers treat as unknown.
                 if (App.getCorrente().posizione != null)
                 {
-                    var position = App.getCorrente().posizione;
-                    return getDistanza(position);
+                    return getDistanza(App.getCorrente().posizione);
                 }
 
                 return 0;

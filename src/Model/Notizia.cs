@@ -134,8 +134,7 @@ namespace Hangover.Model
 
         public override string getSerializedVersion()
         {
-            string jsonString = Newtonsoft.Json.JsonConvert.SerializeObject(this.getUploadableVersion());
-            return jsonString;
+            return Newtonsoft.Json.JsonConvert.SerializeObject(this.getUploadableVersion());
         }
 
         /// <summary>
