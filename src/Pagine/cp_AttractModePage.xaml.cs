@@ -18,7 +18,7 @@ namespace Hangover.Pagine
         private void aggiustaInterfaccia()
         {
             NavigationPage.SetHasNavigationBar(this, false);
-            if(Device.RuntimePlatform == "Android")
+            if(Device.RuntimePlatform == Device.Android)
             {
                 registrati_btn.HeightRequest = 40;
             

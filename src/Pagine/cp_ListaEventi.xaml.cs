@@ -37,7 +37,7 @@ namespace Hangover.Pagine
             this.datasource = input;
 
 
-            if (Xamarin.Forms.Device.RuntimePlatform == "Android")
+            if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.Android)
             {
                 search_bar.TextColor = Xamarin.Forms.Color.FromHex("#FF7F00");
 
@@ -52,7 +52,7 @@ namespace Hangover.Pagine
             this.datasource = input;
 
 
-            if (Xamarin.Forms.Device.RuntimePlatform == "Android")
+            if (Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.Android)
             {
                 search_bar.TextColor = Xamarin.Forms.Color.FromHex("#FF7F00");
 

@@ -22,7 +22,7 @@ namespace Hangover.Popup
 
         void impostaInterfaccia()
         {
-            if (Device.RuntimePlatform=="Android")
+            if (Device.RuntimePlatform==Device.Android)
             {
                 email_field.HeightRequest = 40;
                 btn_send.HeightRequest = 40;

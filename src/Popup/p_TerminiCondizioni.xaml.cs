@@ -15,7 +15,7 @@ namespace Hangover.Popup
             InitializeComponent();
             tc.Text = Factory.factory_testo.Instance.getTermini();
 
-            if(Device.RuntimePlatform == "Android")
+            if(Device.RuntimePlatform == Device.Android)
             {
                 chiudi_btn.HeightRequest = 40;
             }
