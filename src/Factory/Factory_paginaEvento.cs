@@ -276,7 +276,7 @@ namespace Hangover.Factory
                     if(pagina.getEvento().utentiLista.Count == 0 && !pagina.getEvento().Tipo.Contains("Prevendita"))
                         return factory_Avvisi.Instance.generaAvviso(AppResources.lbl_no_data, Color.White);
                     
-                    var maxUser = new stackBottone
+                    var stackLista = new stackBottone
                     {
                         HorizontalOptions = LayoutOptions.FillAndExpand,
                         VerticalOptions = LayoutOptions.FillAndExpand,
@@ -305,17 +305,17 @@ namespace Hangover.Factory
                         prenota.IsEnabled = false;
                     }
 
-                    maxUser.setButton(prenota);
-                    maxUser.Children.Add(lista);
+                    stackLista.setButton(prenota);
+                    stackLista.Children.Add(lista);
                     // Users with Privacy set are hidden from the rows. The male and female counts
                     // above still include them.
                     lista.ItemsSource = pagina.getEvento().utentiLista.FindAll(user => user.Privacy == false);
-                    return maxUser;
+                    return stackLista;
                 case tipoLista.acquistati:
                     if(pagina.getEvento().getAcquistati().Count == 0)
                         return factory_Avvisi.Instance.generaAvviso(AppResources.lbl_no_data, Color.White);
 
-                    var maxUser1 = new stackBottone
+                    var stackAcquistati = new stackBottone
                     {
                         HorizontalOptions = LayoutOptions.FillAndExpand,
                         VerticalOptions = LayoutOptions.FillAndExpand,
@@ -344,10 +344,10 @@ namespace Hangover.Factory
                     if (pagina.getEvento().isFinito(pagina.today))
                         prenota1.IsEnabled = false;
 
-                    maxUser1.setButton(prenota1);
-                    maxUser1.Children.Add(lista);
+                    stackAcquistati.setButton(prenota1);
+                    stackAcquistati.Children.Add(lista);
                     lista.ItemsSource = pagina.getEvento().getAcquistati().FindAll(user => user.Privacy == false);
-                    return maxUser1;
+                    return stackAcquistati;
                 // The attendee list has no action button, only the counts and the rows.
                 case tipoLista.partecipanti:
                     if(pagina.getEvento().partecipanti.Count == 0)
